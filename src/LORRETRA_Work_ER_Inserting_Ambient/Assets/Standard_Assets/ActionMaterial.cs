@@ -1,0 +1,9 @@
+public enum StretchMethod
+{
+    Both,
+    Width,
+    Height,
+    Fill,
+    AspectFit,
+    AspectFill
+}

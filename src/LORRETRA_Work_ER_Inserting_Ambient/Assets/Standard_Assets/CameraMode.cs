@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void CameraChange(Vector3 direction,float speed, float timeToChange);

@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CinematicIntro : MonoBehaviour {
+    public CinematicIntro() { }
+
+    void Start () {
+    }
+
+    void Update () {
+        if (GameManager.instance.input.GetPauseButtonDown())
+        {
+            LaunchLevel(1);
+        }
+    }
+
+    public void LaunchLevel(int l)
+    {
+        GameManager.instance.state = GameManager.GameState.Playing;
+        Application.LoadLevel("Level" + l);
+    }
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class World : MonoBehaviour {
+
+	public Zone currentZone;
+}

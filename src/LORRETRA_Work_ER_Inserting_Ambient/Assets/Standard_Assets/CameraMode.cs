@@ -1,3 +1,0 @@
-using UnityEngine;
-
-public delegate void CameraChange(Vector3 direction,float speed, float timeToChange);

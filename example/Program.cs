@@ -18,11 +18,12 @@ public static class Program
 	static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 	static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 	static int logShown;
-	static readonly TextWriter output = Console.Out;   // the stand-in's Debug also writes to the console: the host prints Host.Log itself
+	static TextWriter output;
 
 	public static void Main()
 	{
-		Console.SetOut(TextWriter.Null);
+		output = Console.Out;
+		Console.SetOut(TextWriter.Null);   // the stand-in's Debug also writes to the console: the host prints Host.Log itself
 		Host.PrefsPath = Environment.GetEnvironmentVariable("EXAMPLE_PREFS")
 			?? Path.Combine(Directory.GetCurrentDirectory(), "example-prefs.txt");
 		Scenes.Register();
@@ -85,7 +86,7 @@ public static class Program
 			Frames(1);
 			break;
 		case "axis":
-			axes[w[1]] = Number(w[2]);
+			axes[string.Join(" ", w, 1, w.Length - 2)] = Number(w[w.Length - 1]);   // names may hold spaces: axis Mouse X 2
 			Frames(1);
 			break;
 		case "mouse":
@@ -106,7 +107,7 @@ public static class Program
 				throw new ArgumentException("no menu");
 			bool music = w[1] == "music";
 			(music ? MenuHandler.instance.musicSlider : MenuHandler.instance.soundSlider).value = Number(w[2]);
-			MenuHandler.instance.SendMessage(music ? "SetMusic" : "SetSound");
+			MenuHandler.instance.gameObject.SendMessage(music ? "SetMusic" : "SetSound");
 			Frames(1);
 			break;
 		case "event":
@@ -181,13 +182,15 @@ public static class Program
 	static void Report()
 	{
 		for (; logShown < Host.Log.Count; logShown++)
-			output.WriteLine("  " + Host.Log[logShown].Replace("\n", "\n  "));
+			output.WriteLine("  " + Host.Log[logShown].TrimEnd().Replace("\n", "\n  "));
 		string state = "[" + Application.loadedLevelName + "]";
 		if (GameManager.instance)
 			state += " state=" + GameManager.instance.state;
 		state += " timeScale=" + Time.timeScale.ToString(CultureInfo.InvariantCulture);
 		if (NokiController.Instance)
 			state += " noki=" + NokiController.Instance.transform.position + (NokiController.Instance.grounded ? " grounded" : " in air");
+		if (RobotoActions.Instance)
+			state += " roboto=" + RobotoActions.Instance.transform.position;
 		state += " energy=" + EnergyManager.playerEnergy;
 		MenuHandler menu = MenuHandler.instance;
 		if (menu && menu.gameObject.activeInHierarchy && menu.GetComponent<Animator>().GetBool("Confirmation"))

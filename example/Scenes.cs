@@ -31,7 +31,7 @@ public static class Scenes
 		zone = ScriptableObject.CreateInstance<Zone>();
 		zone.name = "Zone1";
 		zone.mapScene = "ZoneMap";
-		zone.levels = new[] { Level("Level1", true), Level("Level2", false), Level("Level3", true),
+		zone.levels = new[] { Level("Level1", true), Level("Level2", true), Level("Level3", true),
 			Level("LevelBossA", true), Level("CutsceneBossB", false) };
 
 		Host.RegisterScene("Menu", BuildMenu);
@@ -91,7 +91,7 @@ public static class Scenes
 			BuildBGM(scene == "LevelBossA" ? "BossMusic" : "ZoneMusic");
 
 		Box("Floor", new Vector3(LevelLength / 2 - 200, -32), new Vector2(LevelLength, 64), "Floor");
-		NokiController noki = BuildNoki(new Vector3(NokiX, 32));
+		BuildNoki(new Vector3(NokiX, 32));
 		RobotoActions roboto = BuildRoboto(new Vector3(RobotoX, RobotoY));
 		BuildHUD(roboto);
 		new GameObject("InputHandler").AddComponent<InputHandler>().collitionLayers = InteractiveMask;
@@ -102,7 +102,9 @@ public static class Scenes
 
 		GameObject checkpoint = Box("Checkpoint", new Vector3(CheckpointX, 64), new Vector2(32, 128), null, null, true);
 		checkpoint.AddComponent<Animator>();
-		checkpoint.AddComponent<Checkpoint>().sytems = checkpoint.AddComponent<ParticleSystem>();
+		Checkpoint cp = checkpoint.AddComponent<Checkpoint>();
+		cp.sytems = checkpoint.AddComponent<ParticleSystem>();
+		cp.energyToGiveToPlayer = 100;
 
 		Box("EndLevel", new Vector3(EndLevelX, 64), new Vector2(64, 128), null, null, true)
 			.AddComponent<EndLevel>().triggeredBy = new[] { "Player" };

@@ -228,7 +228,7 @@ public static class Scenes
 		noki.duckKey = new[] { KeyCode.S, KeyCode.DownArrow };
 		noki.actionKey = new[] { KeyCode.E };
 		noki.jumpForce = new Vector2(0, JumpForce);
-		Box("StepProcessor", new Vector3(0, -24), new Vector2(40, 20), "Player", go, true)
+		Box("StepProcessor", new Vector3(0, -24), new Vector2(40, 20), null, go, true)
 			.AddComponent<StepProcessor>();
 		return noki;
 	}

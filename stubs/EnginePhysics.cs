@@ -51,7 +51,7 @@ namespace UnityEngine
 		public bool isKinematic;
 		public float gravityScale = 1, mass = 1;
 		Vector2 force;
-		public void AddForce(Vector2 f) { force += f; }
+		public void AddForce(Vector2 f) { if (!isKinematic) force += f; }
 
 		internal void Move(float dt)
 		{

@@ -160,6 +160,7 @@ namespace UnityEngine
 		}
 		static void Broadcast(string message)
 		{
+			Starts();   // objects made earlier in the frame start before their first update
 			foreach (MonoBehaviour mb in Running()) Call(mb, message, null);
 		}
 		static void Starts()

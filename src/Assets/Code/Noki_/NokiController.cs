@@ -21,7 +21,7 @@ public class NokiController : MonoBehaviour
     public bool grounded;
     private bool facingRight = true;
     private bool ducking;
-    private bool enableDashing;
+    private bool enableDashing = true;
     private bool startingDashing;
     public bool dashing;
     public bool stoppingDashing;

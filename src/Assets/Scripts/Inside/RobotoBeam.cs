@@ -111,7 +111,7 @@ public class RobotoBeam : MonoBehaviour
 					if (hitOne.collider.GetComponent<RobotoShotExplosiveBlock>()) {
 						break;
 					}
-					var flyingEnemy = hit.collider.GetComponent<FlyingEnemy>();
+					var flyingEnemy = hitOne.collider.GetComponent<FlyingEnemy>();
 					if (flyingEnemy) {flyingEnemy.Hit();}
 					var roboto = hit.collider.GetComponent<RobotoActions>();
 					if (roboto) {roboto.KillRoboto();}

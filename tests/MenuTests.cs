@@ -1,0 +1,267 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests : GameTest
+{
+	static string Scene { get { return Application.loadedLevelName; } }
+	static GameManager GM { get { return GameManager.instance; } }
+	static MenuHandler Menu { get { return MenuHandler.instance; } }
+
+	static void Click(string method, object arg = null)
+	{
+		Menu.gameObject.SendMessage(method, arg);
+		Host.Step();
+	}
+
+	static void Slider(bool music, float value)
+	{
+		(music ? Menu.musicSlider : Menu.soundSlider).value = value;
+		Click(music ? "SetMusic" : "SetSound");
+	}
+
+	// A new run of the program, on the same PlayerPrefs file.
+	void NewRun()
+	{
+		Assert.Empty(Errors);
+		Host.Reset();
+		Host.PrefsPath = prefs;
+		Scenes.Register();
+		Load("Menu");
+	}
+
+	static void Journey()
+	{
+		Load("Menu");
+		Click("StartJourney");
+		Host.StepSeconds(1);
+		Object.FindObjectOfType<CinematicWorld>().AnimationEnded();
+		Press(KeyCode.Space);
+	}
+
+	// N skips the level; on the zone map, any key once the next node is shown.
+	static void Skip()
+	{
+		Press(KeyCode.N);
+		Host.StepSeconds(1);
+		if (Scene == "ZoneMap") {
+			Host.StepSeconds(4);
+			Press(KeyCode.Space);
+			Host.StepSeconds(1);
+		}
+	}
+
+	static void BeatBoss()
+	{
+		Journey();
+		Skip(); Skip(); Skip();
+		Assert.Equal("LevelBossA", Scene);
+		Skip();
+		Assert.Equal("CutsceneBossB", Scene);
+	}
+
+	[Fact]
+	public void StartJourneyPlaysTheCinematicThenAnyKeyStartsLevel1()
+	{
+		Load("Menu");
+		Click("StartJourney");
+		Host.StepSeconds(1);
+		Assert.Equal("FirstWorldCinematic", Scene);
+		Assert.Equal(GameManager.GameState.Cinematic, GM.state);
+		Press(KeyCode.Space);
+		Assert.Equal("FirstWorldCinematic", Scene);
+		Object.FindObjectOfType<CinematicWorld>().AnimationEnded();
+		Press(KeyCode.Space);
+		Assert.Equal("Level1", Scene);
+		Assert.Equal(GameManager.GameState.Playing, GM.state);
+		Assert.True(NokiController.Instance);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ContinueJourneyGoesThroughTheZoneMapToTheLevelAfterTheSavedOne()
+	{
+		Load("Menu");
+		Assert.False(Menu.continueButton.interactable);
+		Journey();
+		Skip();
+		Assert.Equal("Level2", Scene);
+		NewRun();
+		Assert.True(Menu.continueButton.interactable);
+		Click("ContinueJourney");
+		Host.StepSeconds(1.6f);
+		Assert.Equal("ZoneMap", Scene);
+		Assert.Equal(new[] { "Level1 Node" }, Object.FindObjectsOfType<LevelNode>().Select(n => n.name));
+		Host.StepSeconds(4);
+		Assert.Equal(2, Object.FindObjectsOfType<LevelNode>().Length);
+		Press(KeyCode.Space);
+		Host.StepSeconds(1);
+		Assert.Equal("Level2", Scene);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ContinueAfterTheBossGoesStraightToTheLevelNotOnTheMap()
+	{
+		BeatBoss();
+		NewRun();
+		Click("ContinueJourney");
+		Host.StepSeconds(1.5f);
+		Assert.Equal("CutsceneBossB", Scene);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void InsaneJourneyOpensOnceTheBossIsBeatenAndHasNoCheckpoints()
+	{
+		Load("Menu");
+		Assert.False(Menu.insaneButton.interactable);
+		BeatBoss();
+		NewRun();
+		Assert.True(Menu.insaneButton.interactable);
+		Click("InsaneJourney");
+		Host.StepSeconds(1.1f);
+		Assert.Equal("Level1", Scene);
+		Assert.Empty(Object.FindObjectsOfType<Checkpoint>());
+		Skip();
+		Assert.Equal("Level2", Scene);
+		Scenes.Box("Kill", NokiController.Instance.transform.position, new Vector2(64, 64), null, null, true)
+			.AddComponent<KillingZone>().objectsTagKilledByZone = new[] { "Player" };
+		Host.StepSeconds(1.5f);
+		Assert.Equal("Level1", Scene);
+		Assert.Empty(Object.FindObjectsOfType<Checkpoint>());
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void InGameOptionsSetVolumesAndControlTypeAndGoBackToTheIngameMenu()
+	{
+		Journey();
+		Press(KeyCode.Escape);
+		Click("GoToOptionsFromIngame");
+		Slider(true, 0.5f);
+		Slider(false, 0.25f);
+		Assert.Equal(0.2f, BGM.instance.tracks[0].variants[0].volume, 3);
+		Assert.Equal(0.25f, Game.instance.sfx.PlaySound("NokiJump").volume);
+		Assert.Equal(0.5f, GM.MusicOn);
+		Assert.Equal(0.25f, GM.SoundOn);
+		Click("InputChange", 2);
+		Assert.Equal(GameManager.ControllerType.OneController, GM.ControlType);
+		Assert.Equal(2, PlayerPrefs.GetInt("controlType"));
+		Click("BackFromOptions");
+		Assert.False(MenuAnimator.GetBool("OptionsMenu"));
+		Assert.True(MenuAnimator.GetBool("IngameMenu"));
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("music"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ExitAsksFirstAndNoReturnsToTheCallingMenu()
+	{
+		Journey();
+		GameObject rain = new GameObject("Rain");
+		rain.AddComponent<RainSystem>().LaunchRain();
+		Press(KeyCode.Escape);
+		Click("GoToMainMenuFromIngame");
+		Assert.Equal("Exit to Main Menu?", Menu.ConfirmationText.text);
+		Click("SetConfirmation", false);
+		Assert.False(MenuAnimator.GetBool("Confirmation"));
+		Assert.True(MenuAnimator.GetBool("IngameMenu"));
+		Click("GoToMainMenuFromIngame");
+		Click("SetConfirmation", true);
+		Assert.Equal("Menu", Scene);
+		Assert.Equal(GameManager.GameState.MainMenu, GM.state);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(rain);
+		Assert.Single(Object.FindObjectsOfType<MenuHandler>());
+
+		Press(KeyCode.Escape);
+		Assert.True(MenuAnimator.GetBool("Confirmation"));
+		Assert.Equal("Exit to Desktop?", Menu.ConfirmationText.text);
+		Click("SetConfirmation", false);
+		Assert.True(MenuAnimator.GetBool("MainMenu"));
+		Assert.False(Host.Quitted);
+		Press(KeyCode.Escape);
+		Click("SetConfirmation", true);
+		Assert.True(Host.Quitted);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void EscapePausesTheLevelUnderADimmedMenuAndResumes()
+	{
+		Journey();
+		DepthOfFieldScatter dof = Camera.main.GetComponent<DepthOfFieldScatter>();
+		Press(KeyCode.Escape);
+		Host.Step(30);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(GameManager.GameState.IngameMenu, GM.state);
+		Assert.True(NokiController.Instance.lockControls);
+		Assert.True(Cursor.visible && Cursor.lockState == CursorLockMode.None);
+		Assert.True(MenuAnimator.GetBool("IngameMenu"));
+		Assert.Equal(0.5f, Menu.DarkPanel.color.a, 1);
+		Assert.True(dof.enabled && dof.aperture >= 5);
+
+		Press(KeyCode.Escape);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(NokiController.Instance.lockControls);
+		Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+		Host.StepSeconds(2);
+		Assert.False(Menu.gameObject.activeSelf);
+		Assert.True(Menu.DarkPanel.color.a <= 0 && !dof.enabled);
+
+		Press(KeyCode.Escape);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(Menu.gameObject.activeSelf);
+		Click("BackFromIngame");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(GameManager.GameState.Playing, GM.state);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void EscapeLeavesOptionsAndIsIgnoredInTheCinematic()
+	{
+		Load("Menu");
+		Click("GoToOptionsFromMain");
+		Press(KeyCode.Escape);
+		Assert.True(MenuAnimator.GetBool("MainMenu"));
+		Assert.False(MenuAnimator.GetBool("OptionsMenu") || MenuAnimator.GetBool("Confirmation"));
+		Click("StartJourney");
+		Host.StepSeconds(1);
+		Press(KeyCode.Escape);
+		Assert.False(MenuAnimator.GetBool("Confirmation") || MenuAnimator.GetBool("IngameMenu"));
+		Assert.Equal(1f, Time.timeScale);
+		Journey();
+		Press(KeyCode.Escape);
+		Click("GoToOptionsFromIngame");
+		Press(KeyCode.Escape);
+		Assert.True(MenuAnimator.GetBool("IngameMenu"));
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void SettingsPersistAcrossRuns()
+	{
+		Load("Menu");
+		Click("GoToOptionsFromMain");
+		Slider(true, 0.5f);
+		Slider(false, 0.25f);
+		Click("InputChange", 1);
+		Click("BackFromOptions");
+		Assert.True(MenuAnimator.GetBool("MainMenu"));
+		NewRun();
+		Assert.Equal(0.5f, GM.MusicOn);
+		Assert.Equal(0.25f, GM.SoundOn);
+		Assert.Equal(GameManager.ControllerType.TwoControllers, GM.ControlType);
+		Assert.Equal(0.5f, Menu.musicSlider.value);
+		Assert.Equal(0.25f, Menu.soundSlider.value);
+		Assert.True(Menu.GetComponentsInChildren<Toggle>()[1].isOn);
+		Assert.Equal(0.25f, Game.instance.sfx.soundLevel);
+		Journey();
+		Assert.Equal(0.2f, BGM.instance.tracks[0].variants[0].volume, 3);
+		Assert.Empty(Errors);
+	}
+}

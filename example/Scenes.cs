@@ -290,7 +290,7 @@ public static class Scenes
 	}
 
 	// A level's music: one track whose variants BGMTrigger switches.
-	static BGM BuildBGM(string name)
+	public static BGM BuildBGM(string name)
 	{
 		GameObject go = new GameObject(name);
 		BGM bgm = go.AddComponent<BGM>();

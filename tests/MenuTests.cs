@@ -140,15 +140,15 @@ public class MenuTests : GameTest
 		Journey();
 		Press(KeyCode.Escape);
 		Click("GoToOptionsFromIngame");
+		Click("InputChange", 2);
+		Assert.Equal(GameManager.ControllerType.OneController, GM.ControlType);
+		Assert.Equal(2, PlayerPrefs.GetInt("controlType"));
 		Slider(true, 0.5f);
 		Slider(false, 0.25f);
 		Assert.Equal(0.2f, BGM.instance.tracks[0].variants[0].volume, 3);
 		Assert.Equal(0.25f, Game.instance.sfx.PlaySound("NokiJump").volume);
 		Assert.Equal(0.5f, GM.MusicOn);
 		Assert.Equal(0.25f, GM.SoundOn);
-		Click("InputChange", 2);
-		Assert.Equal(GameManager.ControllerType.OneController, GM.ControlType);
-		Assert.Equal(2, PlayerPrefs.GetInt("controlType"));
 		Click("BackFromOptions");
 		Assert.False(MenuAnimator.GetBool("OptionsMenu"));
 		Assert.True(MenuAnimator.GetBool("IngameMenu"));
@@ -247,9 +247,9 @@ public class MenuTests : GameTest
 	{
 		Load("Menu");
 		Click("GoToOptionsFromMain");
+		Click("InputChange", 1);
 		Slider(true, 0.5f);
 		Slider(false, 0.25f);
-		Click("InputChange", 1);
 		Click("BackFromOptions");
 		Assert.True(MenuAnimator.GetBool("MainMenu"));
 		NewRun();

@@ -17,6 +17,7 @@ public class LevelConfig : MonoBehaviour {
         Destroy(currentBgm.gameObject);
         BGM.startMuted = true;
         GameObject go = (GameObject)GameObject.Instantiate(prefab.gameObject);
+        go.name = prefab.gameObject.name;
         this.bgm = go.GetComponent<BGM>();
         currentBgm = this.bgm;
     }

@@ -31,11 +31,8 @@ namespace UnityEngine
 		public bool GetBool(string name) { return Get<bool>(name); }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public float GetFloat(string name) { return Get<float>(name); }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public int GetInteger(string name) { return Get<int>(name); }
-		// A trigger stays set until reset: there is no state machine to consume it.
+		// A trigger stays set: there is no state machine to consume it.
 		public void SetTrigger(string name) { parameters[name] = true; }
-		public void ResetTrigger(string name) { parameters[name] = false; }
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0) { state = stateName; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { state = state }; }
 		public void StopPlayback() { isInPlayback = false; }
@@ -85,29 +82,15 @@ namespace UnityEngine
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		public Texture mainTexture;
 		public Vector2 mainTextureScale = new Vector2(1, 1), mainTextureOffset;
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetColor(string name, Color value) { colors[name] = value; }
-		public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : Color.white; }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
 		[NonSerialized] Material instance;
-		public Material sharedMaterial = new Material();
-		// Like Unity: the first use of .material gives this renderer its own copy.
-		public Material material
-		{
-			get
-			{
-				if (instance == null)
-				{
-					instance = new Material { mainTexture = sharedMaterial.mainTexture, mainTextureScale = sharedMaterial.mainTextureScale, mainTextureOffset = sharedMaterial.mainTextureOffset };
-					instance.color = sharedMaterial.color;
-				}
-				return instance;
-			}
-		}
+		// Like Unity: the first use of .material gives this renderer its own.
+		public Material material { get { return instance ?? (instance = new Material()); } }
 		// Art is blank: a renderer covers its object's collider, or just its position.
 		public Bounds bounds
 		{
@@ -129,7 +112,6 @@ namespace UnityEngine
 	{
 		public Vector3[] positions = new Vector3[2];
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-		public Vector3 GetPosition(int index) { return positions[index]; }
 	}
 
 	public class ParticleSystem : Component
@@ -195,9 +177,7 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		public float minValue = 0, maxValue = 1;
-		float current;
-		public float value { get { return current; } set { current = Mathf.Clamp(value, minValue, maxValue); } }
+		public float value;
 	}
 
 	public class Toggle : Selectable

@@ -82,8 +82,6 @@ namespace UnityEngine
 			if (activeInHierarchy && !was) Engine.ActiveChanged(this);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
@@ -165,7 +163,6 @@ namespace UnityEngine
 		public Transform transform { get { return owner.transform; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
-		public bool CompareTag(string t) { return owner.tag == t; }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
@@ -208,7 +205,6 @@ namespace UnityEngine
 			if (Engine.Advance(co)) Engine.coroutines.Add(co);
 			return co;
 		}
-		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == (object)this); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -235,13 +231,7 @@ namespace UnityEngine
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public Transform Find(string childName)
-		{
-			foreach (Transform c in children) if (c.name == childName) return c;
-			return null;
-		}
 
 		public void SetParent(Transform newParent, bool worldPositionStays = true)
 		{

@@ -43,7 +43,6 @@ namespace UnityEngine
 		public static void SetButton(string name, bool down) { Set("button:" + name, down); }
 		public static void SetMouseButton(int button, bool down) { Set("mouse:" + button, down); }
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
-		public static void ReleaseAll() { Input.held.Clear(); Input.axes.Clear(); }
 		static void Set(string id, bool down) { if (down) Input.held.Add(id); else Input.held.Remove(id); }
 
 		public static void StepSeconds(float seconds) { Step((int)Math.Ceiling(seconds / FrameTime - 1e-3)); }
@@ -293,7 +292,6 @@ namespace UnityEngine
 		public static float deltaTime, unscaledDeltaTime, time, unscaledTime, timeScale = 1;
 		public static int frameCount;
 		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get { return Host.FrameTime * timeScale; } }
 	}
 
 	public static class Input
@@ -310,7 +308,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return now.Contains("key:" + key); }
 		public static bool GetKeyDown(KeyCode key) { return Down("key:" + key); }
-		public static bool GetKeyUp(KeyCode key) { return Up("key:" + key); }
 		public static bool GetButton(string name) { return now.Contains("button:" + name); }
 		public static bool GetButtonDown(string name) { return Down("button:" + name); }
 		public static bool GetButtonUp(string name) { return Up("button:" + name); }

@@ -9,12 +9,6 @@ public class TransitionFadeUpwards : MonoBehaviour {
 	private string sceneToLoad;
 
 	public void GoToScene(string scene) {
-		if (string.IsNullOrEmpty(scene)) {
-			Debug.LogError("TransitionFadeUpwards: no scene to go to.");
-			return;
-		}
-		if (sceneToLoad != null)
-			return;
 		sceneToLoad = scene;
 		progress = 0f;
 		Animator anim = GetComponent<Animator>();

@@ -182,7 +182,6 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Time.frameCount++;
 			scriptDepth++;
-			Starts();
 			if (Time.timeScale > 0)
 			{
 				Broadcast("FixedUpdate");

@@ -4,10 +4,6 @@ using Xunit;
 
 public class FlowTests : GameTest
 {
-	static NokiController Noki { get { return NokiController.Instance; } }
-	static RobotoActions Roboto { get { return RobotoActions.Instance; } }
-	static bool Played(string s) { return Object.FindObjectsOfType<AudioSource>().Any(a => a.name == s + "(Clone)"); }
-	static bool InState(Animator a, string s) { return a.GetCurrentAnimatorStateInfo(0).IsName(s); }
 	static GameObject Trigger(string name, Vector3 pos, Vector2 size, GameObject parent = null) { return Scenes.Box(name, pos, size, null, parent, true); }
 
 	static void WalkTo(float x)
@@ -43,7 +39,7 @@ public class FlowTests : GameTest
 		for (int i = 0; i < 300 && Noki.enabled; i++) Host.Step();
 		Assert.True(InState(Noki.GetComponent<Animator>(), "DeathMissile"));
 		Assert.True(rocket.GetComponent<Animator>().GetBool("Explode"));
-		Assert.True(Played("RocketExplosion"));
+		Assert.True(Played("RocketExplosion") > 0);
 		Host.StepSeconds(0.8f);
 		Assert.True(rocket == null);
 		Assert.Empty(Errors);
@@ -134,7 +130,7 @@ public class FlowTests : GameTest
 		Assert.True(high.emitEnabled && !high.bodyEnd.gameObject.activeSelf);
 		Host.StepSeconds(0.2f);
 		Assert.True(InState(Noki.GetComponent<Animator>(), "DeathLaser"));
-		Assert.True(Played("NokiLaserDeath"));
+		Assert.True(Played("NokiLaserDeath") > 0);
 		Assert.False(Noki.enabled);
 		Assert.True(Roboto.isDying);
 		Assert.True(high.particles.enableEmission && high.bodyEnd.gameObject.activeSelf);
@@ -244,7 +240,7 @@ public class FlowTests : GameTest
 		Assert.True(InState(Noki.GetComponent<Animator>(), "EndLevel"));
 		Host.StepSeconds(0.45f);
 		Assert.False(end.GetComponent<SpriteRenderer>().enabled);
-		Assert.True(Played("Victory"));
+		Assert.True(Played("Victory") > 0);
 		Host.StepSeconds(1.6f);
 		Assert.Equal(GameManager.GameState.LevelSelection, GameManager.instance.state);
 		Assert.Equal("Level1", ZoneOverview.levelJustPlayed);

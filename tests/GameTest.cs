@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -40,6 +41,13 @@ public abstract class GameTest : IDisposable
 		Host.SetKey(key, false);
 		Host.Step();
 	}
+
+	protected static NokiController Noki { get { return NokiController.Instance; } }
+	protected static RobotoActions Roboto { get { return RobotoActions.Instance; } }
+	protected static int Count(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
+	// How many copies of the sound are playing (SFXManager plays clones of its named children).
+	protected static int Played(string sound) { return Object.FindObjectsOfType<AudioSource>().Count(a => a.name == sound + "(Clone)"); }
+	protected static bool InState(Animator a, string state) { return a.GetCurrentAnimatorStateInfo(0).IsName(state); }
 
 	protected static Animator MenuAnimator { get { return MenuHandler.instance.GetComponent<Animator>(); } }
 

@@ -5,13 +5,9 @@ using Xunit;
 
 public class PlayTests : GameTest
 {
-	static NokiController Noki { get { return NokiController.Instance; } }
-	static RobotoActions Roboto { get { return RobotoActions.Instance; } }
 	static RobotoHUD Hud { get { return RobotoHUD.instance; } }
 	static float X { get { return Noki.transform.position.x; } }
 	static float Y { get { return Noki.transform.position.y; } }
-	static int Count(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
-	static int Played(string sound) { return Object.FindObjectsOfType<AudioSource>().Count(a => a.name == sound + "(Clone)"); }
 	static GameObject Wall(float x, float w, float h) { return Scenes.Box("Wall", new Vector3(x, h / 2), new Vector2(w, h), "Floor"); }
 	static GameObject Trigger(string tag, Vector3 pos, Vector2 size, GameObject parent = null)
 	{

@@ -8,12 +8,9 @@ using Object = UnityEngine.Object;
 
 public class WorldTests : GameTest
 {
-	static NokiController Noki { get { return NokiController.Instance; } }
 	static Vector3 NokiPos { get { return Noki.transform.position; } set { Noki.transform.position = value; } }
-	static bool Is(Animator a, string state) { return a.GetCurrentAnimatorStateInfo(0).IsName(state); }
 	static Transform Cam { get { return Camera.main.transform; } }
 	static GameObject Trigger(string name, Vector3 pos, GameObject parent = null) { return Scenes.Box(name, pos, new Vector2(64, 64), null, parent, true); }
-	static int Count(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
 	static bool Until(Func<bool> done, float seconds)
 	{
 		for (int i = 0; i < seconds * 60 && !done(); i++) Host.Step();
@@ -132,8 +129,8 @@ public class WorldTests : GameTest
 		Assert.True(intro.activeSelf);
 		Assert.False(Noki.gameObject.activeInHierarchy);
 		Assert.Equal(1, Count("CutsceneBlackBars(Clone)"));
-		Assert.True(Until(() => Is(intro.GetComponent<Animator>(), "BossAlert"), 20));
-		Assert.True(Is(scripted.scriptedNoki, "NokiAlert"));
+		Assert.True(Until(() => InState(intro.GetComponent<Animator>(), "BossAlert"), 20));
+		Assert.True(InState(scripted.scriptedNoki, "NokiAlert"));
 		Assert.False(levelMusic.tracks[0].variants[0].isPlaying);
 		Assert.True(Until(() => !scripted, 10));
 		Assert.True(boss.gameObject.activeSelf);
@@ -246,12 +243,12 @@ public class WorldTests : GameTest
 		Host.Step(2);
 		Assert.True(RainSystem.instance.active);
 		Assert.True(drops.enableEmission);
-		Assert.True(Is(anim, "Rain"));
+		Assert.True(InState(anim, "Rain"));
 		NokiPos = new Vector3(500, 32);
 		Host.Step(2);
 		Assert.False(RainSystem.instance.active);
 		Assert.False(drops.enableEmission);
-		Assert.True(Is(anim, "SunRise"));
+		Assert.True(InState(anim, "SunRise"));
 
 		GameManager.instance.ExitToMainMenu();
 		Host.Step();

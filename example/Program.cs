@@ -1,4 +1,4 @@
-// The start: Unity's part (the host). Registers the scenes, loads "Menu", then runs the commands read from
+// The start: Unity's part (the host). Registers the scenes, loads the splash and lets it hand on to "Menu", then runs the commands read from
 // standard input, printing the game's new log lines and a one-line state after each.
 using System;
 using System.Collections.Generic;
@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -27,7 +28,9 @@ public static class Program
 		Host.PrefsPath = Environment.GetEnvironmentVariable("EXAMPLE_PREFS")
 			?? Path.Combine(Directory.GetCurrentDirectory(), "example-prefs.txt");
 		Scenes.Register();
-		Host.LoadScene("Menu");
+		Host.LoadScene("Splash");
+		while (Application.loadedLevelName == "Splash")
+			Frames(1);
 		Frames(5);
 		output.WriteLine(Help);
 		Report();
@@ -97,8 +100,14 @@ public static class Program
 			Frames(1);
 			break;
 		case "click":
-			if (!MenuHandler.instance)
+			if (!MenuHandler.instance || !MenuHandler.instance.gameObject.activeInHierarchy)
 				throw new ArgumentException("no menu to click");
+			Button menuButton = w[1] == "ContinueJourney" ? MenuHandler.instance.continueButton
+				: w[1] == "InsaneJourney" ? MenuHandler.instance.insaneButton : null;
+			if (menuButton != null && !menuButton.interactable) {
+				output.WriteLine("refused: the " + w[1] + " button is not interactable");
+				break;
+			}
 			Send(MenuHandler.instance.gameObject, w);
 			Frames(1);
 			break;

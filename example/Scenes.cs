@@ -4,7 +4,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
 	// The host's settings and the level layout (x positions along the floor).
 	public const float Gravity = 1500f;       // px/s^2, down
@@ -34,6 +34,7 @@ public static class Scenes
 		zone.levels = new[] { Level("Level1", true), Level("Level2", true), Level("Level3", true),
 			Level("LevelBossA", true), Level("CutsceneBossB", false) };
 
+		Host.RegisterScene("Splash", BuildSplash);
 		Host.RegisterScene("Menu", BuildMenu);
 		Host.RegisterScene("FirstWorldCinematic", BuildCinematic);
 		foreach (Zone.Level l in zone.levels) {
@@ -51,6 +52,17 @@ public static class Scenes
 	}
 
 	// ---- scenes ----
+
+	// The first scene: the GameSystemManager itself (its Awake plays the menu music; it survives loads), and
+	// PressToStartButton, which hands on to "Menu" after 4 s.
+	static void BuildSplash()
+	{
+		BuildCamera();
+		BuildGameSystemManager();
+		GameObject press = new GameObject("PressToStart");
+		press.AddComponent<Text>().text = "Press to start";
+		press.AddComponent<PressToStartButton>();
+	}
 
 	static void BuildMenu()
 	{
@@ -75,7 +87,8 @@ public static class Scenes
 		new GameObject("CutsceneBossB").AddComponent<CutsceneBossB>();
 	}
 
-	// One builder for every level of the zone.
+	// The parts every level shares, then the level's own (Level1.cs, Level2.cs, LevelBossA.cs), laid along
+	// the floor (its top at y = 0).
 	public static void BuildLevel(string scene)
 	{
 		BuildGame();
@@ -87,16 +100,41 @@ public static class Scenes
 		background.AddComponent<BackgroundParallax>().layers = new[] {
 			new BackgroundParallax.ParallaxLayer { layer = layer, moveCameraRatio = 0.5f } };
 
-		new GameObject("LevelConfig").AddComponent<LevelConfig>().bgm =
-			BuildBGM(scene == "LevelBossA" ? "BossMusic" : "ZoneMusic");
+		LevelConfig config = new GameObject("LevelConfig").AddComponent<LevelConfig>();
+		config.bgm = BuildBGM(scene == "LevelBossA" ? "BossMusic" : "ZoneMusic");
+		config.initTrigger = Child("InitMusic", config.gameObject).AddComponent<BGMTrigger>();
+		config.initTrigger.tracksToChange = new[] { new BGMTrigger.TrackChange { trackName = "Main", variantToUse = 0 } };
 
-		Box("Floor", new Vector3(LevelLength / 2 - 200, -32), new Vector2(LevelLength, 64), "Floor");
-		BuildNoki(new Vector3(NokiX, 32));
+		GameObject floor = Sprite("Floor", Vector3.zero);
+		floor.layer = LayerMask.NameToLayer("Floor");
+		BuildNoki(new Vector3(NokiX, 0));
 		RobotoActions roboto = BuildRoboto(new Vector3(RobotoX, RobotoY));
 		BuildHUD(roboto);
 		new GameObject("InputHandler").AddComponent<InputHandler>().collitionLayers = InteractiveMask;
 
-		GameObject energy = Box("Energy", new Vector3(EnergyX, 32), new Vector2(32, 32), null, null, true);
+		switch (scene) {
+		case "Level1": Level1(floor); break;
+		case "Level2": Level2(floor); break;
+		case "Level3": Level3(floor); break;
+		case "LevelBossA": LevelBossA(floor); break;
+		}
+	}
+
+	// A solid part of the level's floor object: ground, walls and ledges are one object, as the scripts
+	// expect (StepProcessor steps up only where two floor objects meet: the floor and a step on it).
+	public static BoxCollider2D Solid(GameObject floor, float left, float right, float top, float bottom = -64)
+	{
+		BoxCollider2D box = floor.AddComponent<BoxCollider2D>();
+		box.offset = new Vector2((left + right) / 2, (top + bottom) / 2);
+		box.size = new Vector2(right - left, top - bottom);
+		return box;
+	}
+
+	// Until each level has its own parts: floor, an energy pickup, a checkpoint and the end.
+	static void Generic(GameObject floor)
+	{
+		Solid(floor, -200, LevelLength, 0);
+		GameObject energy = Box("Energy", new Vector3(EnergyX, 16), new Vector2(32, 32), null, null, true);
 		energy.AddComponent<Animator>();
 		energy.AddComponent<Energy>();
 
@@ -168,18 +206,24 @@ public static class Scenes
 		tv.AddComponent<TvEffectRuntime>();
 		game.TVUIPrefab = Host.Prefab(tv);
 
+		game.GameSystemManagerPrefab = Host.Prefab(BuildGameSystemManager());
+
+		game.UIPrefab = Host.Prefab(BuildMenuUI().gameObject);
+		return game;
+	}
+
+	// Menu music, settings, input, checkpoints (here they survive a reload) and the GameManager.
+	public static GameObject BuildGameSystemManager()
+	{
 		GameObject system = new GameObject("GameSystemManager");
 		AudioSource menuMusic = system.AddComponent<AudioSource>();
 		menuMusic.clip = Clip("MenuMusic", 60f);
 		menuMusic.loop = true;
 		system.AddComponent<PersistanceSystem>();
 		system.AddComponent<InputManager>();
-		system.AddComponent<CheckPointsManager>();   // here it survives a reload
+		system.AddComponent<CheckPointsManager>();
 		system.AddComponent<GameManager>();
-		game.GameSystemManagerPrefab = Host.Prefab(system);
-
-		game.UIPrefab = Host.Prefab(BuildMenuUI().gameObject);
-		return game;
+		return system;
 	}
 
 	// The menu UI: main, options, in-game and confirmation menus are states of its Animator.
@@ -214,21 +258,23 @@ public static class Scenes
 		return cam;
 	}
 
+	// Noki's pivot is at its feet.
 	public static NokiController BuildNoki(Vector3 pos)
 	{
 		GameObject go = Box("Noki", pos, new Vector2(32, 64), "Player");
+		go.GetComponent<BoxCollider2D>().offset = new Vector2(0, 32);
 		go.tag = "Player";
 		go.AddComponent<Rigidbody2D>();
 		go.AddComponent<Animator>();
 		NokiController noki = go.AddComponent<NokiController>();
 		noki.maxSpeed = NokiSpeed;
-		noki.groundCheck = Child("GroundCheck", go, new Vector3(0, -32)).transform;
+		noki.groundCheck = Child("GroundCheck", go).transform;
 		noki.groundLayerMask = FloorMask;
 		noki.jumpKey = new[] { KeyCode.Space, KeyCode.W, KeyCode.UpArrow };
 		noki.duckKey = new[] { KeyCode.S, KeyCode.DownArrow };
 		noki.actionKey = new[] { KeyCode.E };
 		noki.jumpForce = new Vector2(0, JumpForce);
-		Box("StepProcessor", new Vector3(0, -24), new Vector2(40, 20), null, go, true)
+		Box("StepProcessor", new Vector3(0, 8), new Vector2(40, 20), null, go, true)
 			.AddComponent<StepProcessor>();
 		return noki;
 	}

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not rebuilt): plain 2D physics - box colliders, casts, layer masks,
-// Rigidbody2D with gravity and solid-collider stops, trigger messages each fixed step.
+// Rigidbody2D with gravity and solid-collider stops (a 0.01 contact gap; kinematic bodies stay put), trigger messages each fixed step.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -57,8 +57,8 @@ namespace UnityEngine
 		{
 			if (!isKinematic) velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
 			force = Vector2.zero;
+			if (isKinematic) return;   // moved by scripts and animation only
 			if (velocity != Vector2.zero) transform.position += (Vector3)(velocity * dt);
-			if (isKinematic) return;
 			foreach (Collider2D own in GetComponents<Collider2D>())
 			{
 				if (own.isTrigger || !own.enabled) continue;
@@ -70,12 +70,12 @@ namespace UnityEngine
 					if (ox <= Physics2D.Skin || oy <= Physics2D.Skin) continue;
 					if (ox < oy)
 					{
-						transform.position += Vector3.right * (a.center.x < b.center.x ? -ox : ox);
+						transform.position += Vector3.right * (a.center.x < b.center.x ? -ox - Physics2D.ContactGap : ox + Physics2D.ContactGap);
 						velocity.x = 0;
 					}
 					else
 					{
-						transform.position += Vector3.up * (a.center.y < b.center.y ? -oy : oy);
+						transform.position += Vector3.up * (a.center.y < b.center.y ? -oy - Physics2D.ContactGap : oy + Physics2D.ContactGap);
 						velocity.y = 0;
 					}
 				}
@@ -95,6 +95,7 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		internal const float Skin = 1e-3f;
+		internal const float ContactGap = 0.01f;   // left between a stopped body and what stopped it, as Unity's default contact offset
 		public const int DefaultRaycastLayers = ~(1 << 2);
 		public static Vector2 gravity = new Vector2(0, -9.81f);
 

@@ -13,7 +13,7 @@ public class iTween : MonoBehaviour
 	float time, elapsed;
 	bool done;
 	EaseType easeType = EaseType.linear;
-	Vector3 from, to, shakeAmount, shakeOffset;
+	Vector3 from, to, shakeAmount, shakeOffset, goal;
 	SpriteRenderer[] renderers;
 	float[] alphas;
 	float fromAlpha;
@@ -30,7 +30,9 @@ public class iTween : MonoBehaviour
 
 	public static void ShakePosition(GameObject target, Vector3 amount, float time)
 	{
-		Launch(target, Kind.Shake, time).shakeAmount = amount;
+		iTween tween = Launch(target, Kind.Shake, time, amount);
+		if (tween != null)
+			tween.shakeAmount = amount;
 	}
 
 	public static void MoveTo(GameObject target, Vector3 position, float time)
@@ -40,7 +42,9 @@ public class iTween : MonoBehaviour
 
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
-		iTween tween = Launch(target, Kind.Move, args.Contains("time") ? System.Convert.ToSingle(args["time"]) : 1f);
+		iTween tween = Launch(target, Kind.Move, args.Contains("time") ? System.Convert.ToSingle(args["time"]) : 1f, (Vector3)args["position"]);
+		if (tween == null)
+			return;
 		tween.from = target.transform.position;
 		tween.to = (Vector3)args["position"];
 		if (args["easetype"] is EaseType)
@@ -52,7 +56,9 @@ public class iTween : MonoBehaviour
 	// The SpriteRenderers of the target and its children go from alpha to their own alpha.
 	public static void FadeFrom(GameObject target, float alpha, float time)
 	{
-		iTween tween = Launch(target, Kind.Fade, time);
+		iTween tween = Launch(target, Kind.Fade, time, Vector3.one * alpha);
+		if (tween == null)
+			return;
 		tween.fromAlpha = alpha;
 		tween.renderers = target.GetComponentsInChildren<SpriteRenderer>();
 		tween.alphas = new float[tween.renderers.Length];
@@ -61,13 +67,16 @@ public class iTween : MonoBehaviour
 		tween.Apply(0f);
 	}
 
-	// As in iTween, a new tween replaces a running one of the same kind on the target.
-	static iTween Launch(GameObject target, Kind kind, float time)
+	// As in iTween, a call identical to a running tween of its kind on the target (same goal and time) is dropped
+	// and the running one goes on (null); another replaces it.
+	static iTween Launch(GameObject target, Kind kind, float time, Vector3 goal)
 	{
 		foreach (iTween running in target.GetComponents<iTween>())
 		{
 			if (running.kind != kind || running.done)
 				continue;
+			if (running.time == time && running.goal == goal)
+				return null;
 			if (kind != Kind.Move)
 				running.Apply(1f);
 			running.done = true;
@@ -76,6 +85,7 @@ public class iTween : MonoBehaviour
 		iTween tween = target.AddComponent<iTween>();
 		tween.kind = kind;
 		tween.time = time;
+		tween.goal = goal;
 		return tween;
 	}
 

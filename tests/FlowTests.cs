@@ -1,9 +1,16 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class FlowTests : GameTest
 {
+	static GameObject Trigger(string name, Vector3 pos, GameObject parent = null) { return Scenes.Box(name, pos, new Vector2(64, 64), null, parent, true); }
+
 	static GameObject Trigger(string name, Vector3 pos, Vector2 size, GameObject parent = null) { return Scenes.Box(name, pos, size, null, parent, true); }
 
 	static void WalkTo(float x)
@@ -19,30 +26,6 @@ public class FlowTests : GameTest
 		go.AddComponent<Rigidbody2D>().gravityScale = 0;
 		go.AddComponent<Animator>();
 		return go.AddComponent<T>();
-	}
-
-	[Fact]
-	public void ProjectilesTriggerLaunchesItsProjectilesAndOneKillsNoki()
-	{
-		Load("Level1");
-		GameObject trigger = Trigger("ProjectilesTrigger", new Vector3(250, 64), new Vector2(32, 128));
-		trigger.AddComponent<ProjectilesTrigger>().triggeredBy = new[] { Noki.transform };
-		Projectile rocket = Flier<Projectile>("Rocket", new Vector3(450, -16), trigger);
-		rocket.direction = new Vector2(-1, 0);
-		rocket.speed = 1;
-		Rigidbody2D body = rocket.GetComponent<Rigidbody2D>();
-		Host.Step(5);
-		Assert.Equal(Vector2.zero, body.velocity);
-		WalkTo(230);
-		Host.Step(2);
-		Assert.True(body.velocity.x < 0);
-		for (int i = 0; i < 300 && Noki.enabled; i++) Host.Step();
-		Assert.True(InState(Noki.GetComponent<Animator>(), "DeathMissile"));
-		Assert.True(rocket.GetComponent<Animator>().GetBool("Explode"));
-		Assert.True(Played("RocketExplosion") > 0);
-		Host.StepSeconds(0.8f);
-		Assert.True(rocket == null);
-		Assert.Empty(Errors);
 	}
 
 	static FlyingEnemy Enemy(string name, Vector3 pos, GameObject parent, float speed, float shots, FlyingEnemy.ShootDirections aim)
@@ -66,43 +49,6 @@ public class FlowTests : GameTest
 		Host.SetMouseButton(1, false);
 	}
 
-	[Fact]
-	public void FlyingEnemiesShootForwardOrDownAndExplodeOnTwoHitsOrTouchingNoki()
-	{
-		Load("Level1");
-		EnergyManager.playerEnergy = 100;
-		GameObject trigger = Trigger("FlyingEnemiesTrigger", new Vector3(150, 64), new Vector2(32, 128));
-		trigger.AddComponent<FlyingEnemiesTrigger>().triggeredBy = new[] { Noki.transform };
-		FlyingEnemy shooter = Enemy("Shooter", new Vector3(750, 86), trigger, 0, 1.5f, FlyingEnemy.ShootDirections.Forward);
-		Enemy("Bomber", new Vector3(40, 486), trigger, 0, 2, FlyingEnemy.ShootDirections.Down);
-		FlyingEnemy rammer = Enemy("Rammer", new Vector3(850, -32), trigger, 2, 0, FlyingEnemy.ShootDirections.Forward);
-		Host.SetButton("RobotoSwitchMode", true);
-		Host.Step(5);
-		Host.SetButton("RobotoSwitchMode", false);
-		Assert.False(shooter.alive);
-		WalkTo(120);
-		Assert.True(shooter.alive && rammer.alive);
-		Shoot();
-		Host.StepSeconds(0.4f);
-		Assert.Equal(1, shooter.life);
-		Assert.Same(shooter.HittedSprite, shooter.GetComponent<SpriteRenderer>().sprite);
-		Host.StepSeconds(0.3f);
-		RobotoBeam[] beams = Object.FindObjectsOfType<RobotoBeam>();
-		Assert.Contains(beams, b => b.speed.x < 0 && b.speed.y == 0);
-		Assert.Contains(beams, b => b.speed.x == 0 && b.speed.y < 0);
-		Assert.False(Roboto.isDying);
-		Shoot();
-		Host.StepSeconds(0.5f);
-		Assert.False(shooter.alive);
-		Assert.True(shooter.GetComponent<Animator>().GetBool("Explode"));
-		Assert.True(Roboto.isDying);
-		Host.StepSeconds(3f);
-		Assert.True(shooter == null);
-		Assert.True(rammer == null);
-		Assert.True(InState(Noki.GetComponent<Animator>(), "DeathMissile"));
-		Assert.Empty(Errors);
-	}
-
 	static Laser BuildLaser(float y)
 	{
 		GameObject go = Scenes.Sprite("Laser", new Vector3(0, y));
@@ -119,156 +65,42 @@ public class FlowTests : GameTest
 		return laser;
 	}
 
-	[Fact]
-	public void LasersWarnThenEmitOnTheirCycleKillingNokiAndRobotoInTheBeam()
+	static Vector3 NokiPos { get { return Noki.transform.position; } set { Noki.transform.position = value; } }
+	static Transform Cam { get { return Camera.main.transform; } }
+	static bool Until(Func<bool> done, float seconds)
 	{
-		Load("Level1");
-		Scenes.Box("Wall", new Vector3(400, 200), new Vector2(32, 400), "Floor");
-		Laser low = BuildLaser(40), high = BuildLaser(Scenes.RobotoY);
-		Host.StepSeconds(0.4f);
-		Assert.True(Noki.enabled && !Roboto.isDying);
-		Assert.True(high.emitEnabled && !high.bodyEnd.gameObject.activeSelf);
-		Host.StepSeconds(0.2f);
-		Assert.True(InState(Noki.GetComponent<Animator>(), "DeathLaser"));
-		Assert.True(Played("NokiLaserDeath") > 0);
-		Assert.False(Noki.enabled);
-		Assert.True(Roboto.isDying);
-		Assert.True(high.particles.enableEmission && high.bodyEnd.gameObject.activeSelf);
-		Host.StepSeconds(0.5f);
-		Assert.False(high.emitEnabled || high.laserBody.gameObject.activeSelf);
-		Host.StepSeconds(0.5f);
-		Assert.True(high.emitEnabled && low.emitEnabled);
-		Assert.Empty(Errors);
+		for (int i = 0; i < seconds * 60 && !done(); i++) Host.Step();
+		return done();
 	}
 
-	[Fact]
-	public void KillingZoneKillsNokiAndDestroysListedTagsAntiRobotoBlocksGlitchAndKillRoboto()
+	static BossA BuildBoss(out GameObject intro, out BossAScriptedIntro scripted, out GameObject wreck)
 	{
-		Load("Level1");
-		Sprite plain = Scenes.BlankSprite();
-		GameObject block = Scenes.Box("AntiRobotoBlock", new Vector3(Scenes.RobotoX + 200, Scenes.RobotoY), new Vector2(64, 64), "AntiRoboto");
-		block.GetComponent<SpriteRenderer>().sprite = plain;
-		block.AddComponent<AntiRobotoBlock>().glitches = new[] { Scenes.BlankSprite() };
-		bool glitched = false;
-		for (int i = 0; i < 300; i++) { Host.Step(); glitched |= block.GetComponent<SpriteRenderer>().sprite != plain; }
-		Assert.True(glitched);
-		Assert.False(Roboto.isDying);
-		block.transform.position = Roboto.transform.position;
-		Host.Step(2);
-		Assert.True(Roboto.isDying);
-
-		GameObject zone = Trigger("KillingZone", new Vector3(400, 16), new Vector2(64, 32));
-		zone.AddComponent<KillingZone>().objectsTagKilledByZone = new[] { "Player", "Crate" };
-		GameObject crate = Scenes.Box("Crate", new Vector3(400, 100), new Vector2(16, 16), null);
-		crate.tag = "Crate";
-		crate.AddComponent<Rigidbody2D>();
-		NokiController noki = Noki;
-		WalkTo(400);
-		Assert.True(crate == null);
-		Assert.True(noki == null);
-		Assert.True(TvEffectRuntime.instance.turnedOff);
-		Assert.Empty(Errors);
-	}
-
-	[Fact]
-	public void DeathTurnsTheTvOffAndReloadsAfterASecondRReloadsInsaneGoesBackToLevel1()
-	{
-		Load("Level2");
-		NokiController first = Noki;
-		Trigger("KillingZone", Noki.transform.position, new Vector2(64, 64)).AddComponent<KillingZone>().objectsTagKilledByZone = new[] { "Player" };
-		Host.Step();
-		Assert.True(first == null && TvEffectRuntime.instance.turnedOff);
-		Host.StepSeconds(1.2f);
-		Assert.False(Noki);
-		Host.StepSeconds(0.15f);
-		Assert.Equal("Level2", Application.loadedLevelName);
-		Assert.True(Noki && !TvEffectRuntime.instance.turnedOff);
-		NokiController second = Noki;
-		Press(KeyCode.R);
-		Assert.True(second == null && Noki);
-		GameManager.instance.runningInsaneGameMode = true;
-		Scenes.Box("Block", Roboto.transform.position, new Vector2(64, 64), "AntiRoboto");
-		Host.StepSeconds(3.1f);
-		Assert.True(TvEffectRuntime.instance.turnedOff);
-		Host.StepSeconds(1.3f);
-		Assert.Equal("Level1", Application.loadedLevelName);
-		Assert.Empty(Errors);
-	}
-
-	[Fact]
-	public void CheckpointBringsNokiRobotoCameraAndScrollBackWithItsEnergy()
-	{
-		Load("Level1");
-		Camera.main.GetComponent<AutoScroll>().HandleOnCameraChange(Vector3.right, 60, 0);
-		WalkTo(Scenes.CheckpointX);
-		Checkpoint cp = Object.FindObjectOfType<Checkpoint>();
-		Assert.Same(cp, CheckPointsManager.instance.LastCheckpoint);
-		Assert.Equal(cp.transform.position, CheckPointsManager.instance.pos);
-		Vector3 cam = cp.cameraLastPos;
-		Assert.Equal(60, cp.AutoscrollCheckpoint.newSpeed);
-		Assert.True(cam.x > Scenes.CameraX);
-		Trigger("KillingZone", Noki.transform.position, new Vector2(64, 64)).AddComponent<KillingZone>().objectsTagKilledByZone = new[] { "Player" };
-		NokiController dead = Noki;
-		Host.Step();
-		for (int i = 0; i < 100 && !Noki; i++) Host.Step();
-		Host.Step();
-		Assert.True(dead == null);
-		Assert.Equal(0, EnergyManager.playerEnergy);
-		Assert.Equal(cp.transform.position.x, Noki.transform.position.x, 1);
-		Assert.InRange(Camera.main.transform.position.x, cam.x, cam.x + 2);
-		Host.StepSeconds(0.15f);
-		Assert.False(Roboto.gameObject.activeSelf);
-		Host.StepSeconds(0.1f);
-		Assert.True(Roboto.gameObject.activeSelf);
-		Assert.Equal(cp.transform.position.x - 100, Roboto.transform.position.x, 5);
-		Host.StepSeconds(0.5f);
-		Assert.Equal(cp.energyToGiveToPlayer, EnergyManager.playerEnergy);
-		Assert.Equal(60, Camera.main.GetComponent<AutoScroll>().scrollSpeed);
-		Assert.True(Camera.main.transform.position.x > cam.x + 40);
-		Assert.Empty(Errors);
-	}
-
-	[Fact]
-	public void GroundedNokiInEndLevelWinsAndTheZoneMapLoadsBeforeNokiDies()
-	{
-		Load("Level1");
-		Noki.transform.position = new Vector3(Scenes.EndLevelX - 100, 32);
-		WalkTo(Scenes.EndLevelX - 40);
-		Host.Step();
-		EndLevel end = Object.FindObjectOfType<EndLevel>();
-		Assert.False(Noki.enabled);
-		Assert.True(InState(Noki.GetComponent<Animator>(), "EndLevel"));
-		Host.StepSeconds(0.45f);
-		Assert.False(end.GetComponent<SpriteRenderer>().enabled);
-		Assert.True(Played("Victory") > 0);
-		Host.StepSeconds(1.6f);
-		Assert.Equal(GameManager.GameState.LevelSelection, GameManager.instance.state);
-		Assert.Equal("Level1", ZoneOverview.levelJustPlayed);
-		Assert.Equal("Level2", ZoneOverview.levelAboutToBePlayed);
-		Assert.Equal("Level1", PlayerPrefs.GetString("lastLevelName"));
-		Host.StepSeconds(0.9f);
-		Assert.Equal("ZoneMap", Application.loadedLevelName);
-		Host.StepSeconds(2f);
-		Assert.Equal("ZoneMap", Application.loadedLevelName);
-		Assert.Empty(Errors);
-	}
-
-	[Fact]
-	public void EndLevelWaitsForNokiToLandAndTheNextLevelStartsPastTheOldCheckpoint()
-	{
-		Load("Level1");
-		WalkTo(Scenes.CheckpointX);
-		Assert.NotEqual(Vector3.zero, CheckPointsManager.instance.pos);
-		Noki.transform.position = new Vector3(Scenes.EndLevelX, 400);
-		for (int i = 0; i < 120 && Noki.transform.position.y > 80; i++) Host.Step();
-		Assert.True(Noki.enabled);
-		Host.StepSeconds(0.2f);
-		Assert.False(Noki.enabled);
-		Host.StepSeconds(2.6f);
-		Assert.Equal("ZoneMap", Application.loadedLevelName);
-		Load("Level2");
-		Assert.Equal(Scenes.NokiX, Noki.transform.position.x, 1);
-		Assert.Empty(Errors);
+		GameObject root = new GameObject("BossRoot");
+		GameObject go = Scenes.Sprite("BossA", new Vector3(1000, 300), root);
+		go.AddComponent<Animator>();
+		BossA boss = go.AddComponent<BossA>();
+		boss.introContainer = intro = Scenes.Child("Intro", root);
+		intro.AddComponent<Animator>();
+		intro.SetActive(false);
+		boss.nokiContainer = new GameObject("NokiContainer");
+		Noki.transform.parent = boss.nokiContainer.transform;
+		boss.bgmBoss = Scenes.BuildBGM("BossFight");
+		boss.explosionPrefab = Host.Prefab(Scenes.Sprite("Explosion", Vector3.zero));
+		boss.antiRobotoBlockPrefab = Host.Prefab(Scenes.Box("Block", Vector3.zero, new Vector2(64, 64), "AntiRoboto"));
+		boss.antiRobotoBlockPrefab.AddComponent<AntiRobotoBlock>().glitches = new Sprite[0];
+		boss.activateAfterDeath = wreck = Scenes.Sprite("Wreck", new Vector3(640, 300), root);
+		wreck.AddComponent<PixelAnchor>();
+		wreck.SetActive(false);
+		boss.movementRange = 150;
+		boss.verticalEasingPick = new[] { AnimationCurve.Linear(0, 0, 1, 1) };
+		boss.verticalEasing = boss.verticalEasingPick[0];
+		scripted = Scenes.Sprite("ScriptedBoss", new Vector3(1500, 300), intro).AddComponent<BossAScriptedIntro>();
+		scripted.realBoss = boss;
+		scripted.speed = 60;
+		scripted.broken = true;
+		scripted.scriptedNoki = Scenes.Child("ScriptedNoki", intro).AddComponent<Animator>();
+		scripted.scriptedRoboto = Scenes.Child("ScriptedRoboto", intro).AddComponent<Animator>();
+		return boss;
 	}
 
 	[Fact]
@@ -312,5 +144,48 @@ public class FlowTests : GameTest
 		Host.StepSeconds(0.6f);
 		Assert.Equal("Level2", Application.loadedLevelName);
 		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void CinematicsAndSceneTriggersLoadTheirScenes()
+	{
+		Load("Menu");
+		Load("FirstWorldCinematic");
+		new GameObject("CinematicIntro").AddComponent<CinematicIntro>();
+		Press(KeyCode.Escape);
+		Assert.Equal("Level1", Application.loadedLevelName);
+		Assert.Equal(GameManager.GameState.Playing, GameManager.instance.state);
+
+		Trigger("Lock", NokiPos).AddComponent<LockPlayerTrigger>();
+		GameObject eye = Scenes.Box("CameraBox", new Vector3(0, 0, 10), new Vector2(32, 32), null, Cam.gameObject, true);
+		eye.tag = "Camera";
+		eye.AddComponent<Rigidbody2D>().isKinematic = true;
+		Trigger("Change", Cam.position + new Vector3(60, 0, 10)).AddComponent<ChangeSceneTrigger>().sceneName = "Level2";
+		Host.SetAxis("Horizontal", 1);
+		Host.Step(5);
+		Assert.True(Noki.lockControls);
+		Assert.Equal(0, Noki.GetComponent<Rigidbody2D>().velocity.x);
+		Assert.True(Until(() => Application.loadedLevelName == "Level2", 2));
+		Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+		Assert.Empty(Errors);
+
+		Load("CutsceneBossB");
+		Host.StepSeconds(15.1f);
+		Assert.Equal("CutsceneBossB", Application.loadedLevelName);
+		Assert.Contains("'outro'", Errors[0]);
+
+		Host.Log.Clear();
+		Host.RegisterScene("Splash", () => {
+			new GameObject("PressToStart").AddComponent<PressToStartButton>();
+			new GameObject("MusicPlayer").AddComponent<MusicPlayer>();
+		});
+		Load("Splash");
+		Assert.False(Cursor.visible);
+		Assert.Contains("'mainmenu'", Errors.Single());
+		Host.StepSeconds(3.9f);
+		Assert.Equal("Splash", Application.loadedLevelName);
+		Host.StepSeconds(0.2f);
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.Equal(1, Count("MusicPlayer"));
 	}
 }

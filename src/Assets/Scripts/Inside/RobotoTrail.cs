@@ -15,7 +15,7 @@ public class RobotoTrail : MonoBehaviour {
 		if (dirVec.y != 0) {
 			angle = Mathf.Atan2(dirVec.y, dirVec.x);
 		}
-		var rot = Quaternion.Euler(new Vector3(0,0, angle * 180));
+		var rot = Quaternion.Euler(new Vector3(0,0, angle * Mathf.Rad2Deg));
 		transform.rotation = Quaternion.RotateTowards(transform.rotation, rot, Time.deltaTime * 5000);
 	}
 }

@@ -97,6 +97,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
+            CancelInvoke("DisableMenuPleaseKillMeNow");
             LockCursor(false);
             Time.timeScale = 0f;
             this.state = GameState.IngameMenu;
@@ -117,6 +118,8 @@ public class GameManager : MonoBehaviour
         Time.timeScale = 1;
         Application.LoadLevel("Menu");
         RainSystem.DestroyIfAlive();
+        runningInsaneGameMode = false;
+        CheckPointsManager.instance.Clear();
         instance.state = GameState.MainMenu;
     }
 

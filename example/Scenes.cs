@@ -99,6 +99,10 @@ public static partial class Scenes
 		GameObject layer = Sprite("Layer0", new Vector3(0, 0, 50), Child("Far", background));
 		background.AddComponent<BackgroundParallax>().layers = new[] {
 			new BackgroundParallax.ParallaxLayer { layer = layer, moveCameraRatio = 0.5f } };
+		GameObject bird = Sprite("Bird", Vector3.zero);
+		bird.AddComponent<Rigidbody2D>().gravityScale = 0;
+		BirdsControl birds = Child("Birds", layer.transform.parent.gameObject).AddComponent<BirdsControl>();
+		birds.Bird1Prefab = birds.Bird2Prefab = birds.Bird3Prefab = Host.Prefab(bird);
 
 		LevelConfig config = new GameObject("LevelConfig").AddComponent<LevelConfig>();
 		config.bgm = BuildBGM(scene == "LevelBossA" ? "BossMusic" : "ZoneMusic");

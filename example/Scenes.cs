@@ -100,7 +100,9 @@ public static partial class Scenes
 		background.AddComponent<BackgroundParallax>().layers = new[] {
 			new BackgroundParallax.ParallaxLayer { layer = layer, moveCameraRatio = 0.5f } };
 		GameObject bird = Sprite("Bird", Vector3.zero);
-		bird.AddComponent<Rigidbody2D>().gravityScale = 0;
+		Rigidbody2D wings = bird.AddComponent<Rigidbody2D>();
+		wings.gravityScale = 0;
+		wings.mass = 0.01f;   // BirdsControl's push of about 1000 gives it about 1700 px/s
 		BirdsControl birds = Child("Birds", layer.transform.parent.gameObject).AddComponent<BirdsControl>();
 		birds.Bird1Prefab = birds.Bird2Prefab = birds.Bird3Prefab = Host.Prefab(bird);
 

@@ -138,7 +138,9 @@ public static class Program
 	// Steps frames; the keyboard's A/D and arrows drive the Horizontal axis, as Unity's input settings do.
 	static void Frames(int n)
 	{
+		string scene = null;
 		for (int i = 0; i < n; i++) {
+			scene = Application.loadedLevelName;
 			float right = held.Contains(KeyCode.D) || held.Contains(KeyCode.RightArrow) ? 1 : 0;
 			float left = held.Contains(KeyCode.A) || held.Contains(KeyCode.LeftArrow) ? 1 : 0;
 			foreach (KeyValuePair<string, float> axis in axes)
@@ -148,6 +150,8 @@ public static class Program
 			Host.SetAxis("Horizontal", right != left ? right - left : horizontal);
 			Host.Step();
 		}
+		if (scene != null && scene != Application.loadedLevelName)
+			Host.Step();   // a scene loaded in the last frame starts before the next command, as in Unity
 	}
 
 	static void Hold(KeyCode key, bool down)

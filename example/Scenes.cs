@@ -250,7 +250,22 @@ public static partial class Scenes
 		menu.DarkPanel.color = new Color(0, 0, 0, 0);
 		foreach (string type in Enum.GetNames(typeof(GameManager.ControllerType)))
 			Child(type, ui).AddComponent<Toggle>();   // in ControlType order
+
+		// the top bar: CanvasFixer stretches its two middle parts between the corners and the options button
+		CanvasFixer bar = Child("MenuBar", ui).AddComponent<CanvasFixer>();
+		bar.cornerIzquierda = UIImage("CornerLeft", bar.gameObject, 0, 700);
+		bar.cornerDerecha = UIImage("CornerRight", bar.gameObject, 1280, 700);
+		bar.partecitaIzquierda = UIImage("BarLeft", bar.gameObject, 0, 0);
+		bar.partecitaDerecha = UIImage("BarRight", bar.gameObject, 0, 0);
+		bar.OptionsButton = UIImage("OptionsButton", bar.gameObject, 640, 700).gameObject.AddComponent<Button>();
 		return menu;
+	}
+
+	static Image UIImage(string name, GameObject parent, float x, float y)
+	{
+		GameObject go = Child(name, parent);
+		go.AddComponent<RectTransform>().position = new Vector3(x, y);
+		return go.AddComponent<Image>();
 	}
 
 	public static Camera BuildCamera()

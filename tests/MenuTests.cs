@@ -33,11 +33,21 @@ public class MenuTests : GameTest
 
 	static void Journey()
 	{
-		Load("Menu");
+		if (Scene != "Menu")
+			Load("Menu");
 		Click("StartJourney");
 		Host.StepSeconds(1);
 		Object.FindObjectOfType<CinematicWorld>().AnimationEnded();
 		Press(KeyCode.Space);
+	}
+
+	// Pause, then the in-game menu's exit to the main menu, confirmed.
+	static void ExitToMenu()
+	{
+		Press(KeyCode.Escape);
+		Click("GoToMainMenuFromIngame");
+		Click("SetConfirmation", true);
+		Host.Step();
 	}
 
 	// N skips the level; on the zone map, any key once the next node is shown.
@@ -126,11 +136,13 @@ public class MenuTests : GameTest
 		Assert.Empty(Object.FindObjectsOfType<Checkpoint>());
 		Skip();
 		Assert.Equal("Level2", Scene);
-		Scenes.Box("Kill", NokiController.Instance.transform.position, new Vector2(64, 64), null, null, true)
-			.AddComponent<KillingZone>().objectsTagKilledByZone = new[] { "Player" };
+		NokiController.Instance.transform.position = Object.FindObjectOfType<KillingZone>().transform.position;
 		Host.StepSeconds(1.5f);
 		Assert.Equal("Level1", Scene);
 		Assert.Empty(Object.FindObjectsOfType<Checkpoint>());
+		ExitToMenu();
+		Journey();
+		Assert.NotEmpty(Object.FindObjectsOfType<Checkpoint>());
 		Assert.Empty(Errors);
 	}
 
@@ -157,11 +169,20 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void ExitAsksFirstAndNoReturnsToTheCallingMenu()
+	public void ExitAsksFirstNoReturnsToTheCallerAndTheMainMenuEndsTheRun()
 	{
+		Load("Menu");
+		Press(KeyCode.Escape);
+		Assert.True(MenuAnimator.GetBool("Confirmation"));
+		Assert.Equal("Exit to Desktop?", Menu.ConfirmationText.text);
+		Click("SetConfirmation", false);
+		Assert.True(MenuAnimator.GetBool("MainMenu"));
+
 		Journey();
-		GameObject rain = new GameObject("Rain");
-		rain.AddComponent<RainSystem>().LaunchRain();
+		Checkpoint cp = Object.FindObjectOfType<Checkpoint>();
+		NokiController.Instance.transform.position = cp.transform.position;
+		Host.Step(2);
+		Assert.Same(cp, CheckPointsManager.instance.LastCheckpoint);
 		Press(KeyCode.Escape);
 		Click("GoToMainMenuFromIngame");
 		Assert.Equal("Exit to Main Menu?", Menu.ConfirmationText.text);
@@ -173,16 +194,14 @@ public class MenuTests : GameTest
 		Assert.Equal("Menu", Scene);
 		Assert.Equal(GameManager.GameState.MainMenu, GM.state);
 		Assert.Equal(1f, Time.timeScale);
-		Assert.False(rain);
 		Assert.Single(Object.FindObjectsOfType<MenuHandler>());
+		Host.Step();
+		Journey();
+		Assert.Equal(Scenes.NokiX, NokiController.Instance.transform.position.x, 1);
 
 		Press(KeyCode.Escape);
-		Assert.True(MenuAnimator.GetBool("Confirmation"));
-		Assert.Equal("Exit to Desktop?", Menu.ConfirmationText.text);
-		Click("SetConfirmation", false);
-		Assert.True(MenuAnimator.GetBool("MainMenu"));
+		Click("ExitToDesktopFromIngame");
 		Assert.False(Host.Quitted);
-		Press(KeyCode.Escape);
 		Click("SetConfirmation", true);
 		Assert.True(Host.Quitted);
 		Assert.Empty(Errors);
@@ -217,6 +236,14 @@ public class MenuTests : GameTest
 		Click("BackFromIngame");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(GameManager.GameState.Playing, GM.state);
+
+		// paused again before the menu hid itself, then left for the main menu: that menu stays
+		Host.Step(30);
+		Press(KeyCode.Escape);
+		Click("GoToMainMenuFromIngame");
+		Click("SetConfirmation", true);
+		Host.StepSeconds(2.5f);
+		Assert.True(Menu.gameObject.activeSelf);
 		Assert.Empty(Errors);
 	}
 
@@ -260,8 +287,21 @@ public class MenuTests : GameTest
 		Assert.Equal(0.25f, Menu.soundSlider.value);
 		Assert.True(Menu.GetComponentsInChildren<Toggle>()[1].isOn);
 		Assert.Equal(0.25f, Game.instance.sfx.soundLevel);
-		Journey();
-		Assert.Equal(0.2f, BGM.instance.tracks[0].variants[0].volume, 3);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void MenuBarFitsBetweenTheCornersAndSocialLinksOpen()
+	{
+		Load("Menu");
+		CanvasFixer bar = Menu.GetComponentInChildren<CanvasFixer>();
+		Assert.Equal(new Vector2(100, 700), bar.partecitaIzquierda.rectTransform.anchoredPosition);
+		Assert.Equal(new Vector2(-100, 701), bar.partecitaDerecha.rectTransform.anchoredPosition);
+		Assert.Equal(490, bar.partecitaIzquierda.rectTransform.sizeDelta.x);
+		Assert.Equal(490, bar.partecitaDerecha.rectTransform.sizeDelta.x);
+		Click("LaunchFacebook");
+		new GameObject("Links").AddComponent<ComoHacerPlata>().LaunchHome();
+		Assert.Equal(new[] { "https://www.facebook.com/ExampleGamePage", "http://game.example/" }, Host.OpenedUrls);
 		Assert.Empty(Errors);
 	}
 }

@@ -160,7 +160,9 @@ namespace UnityEngine
 		static void Broadcast(string message)
 		{
 			Starts();   // objects made earlier in the frame start before their first update
-			foreach (MonoBehaviour mb in Running()) Call(mb, message, null);
+			// one made active during the broadcast gets the message from the next one on, as in Unity
+			foreach (MonoBehaviour mb in Running().ToArray())
+				if (mb.isActiveAndEnabled && !mb.destroyed) Call(mb, message, null);
 		}
 		static void Starts()
 		{

@@ -210,6 +210,8 @@ public class MenuTests : GameTest
 	[Fact]
 	public void EscapePausesTheLevelUnderADimmedMenuAndResumes()
 	{
+		Load("Splash");
+		Host.StepSeconds(4.1f);
 		Journey();
 		DepthOfFieldScatter dof = Camera.main.GetComponent<DepthOfFieldScatter>();
 		Press(KeyCode.Escape);

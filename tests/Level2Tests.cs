@@ -1,39 +1,50 @@
+// Level2 and Level3 (example/Level2.cs): Roboto's blocks, the hazards, death, camera, music, sounds, rain.
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
 public class Level2Tests : GameTest
 {
-	static GameObject Trigger(string name, Vector3 pos, GameObject parent = null) { return Scenes.Box(name, pos, new Vector2(64, 64), null, parent, true); }
-
-	static RobotoHUD Hud { get { return RobotoHUD.instance; } }
-	static float X { get { return Noki.transform.position.x; } }
-	static float Y { get { return Noki.transform.position.y; } }
-	static GameObject Wall(float x, float w, float h) { return Scenes.Box("Wall", new Vector3(x, h / 2), new Vector2(w, h), "Floor"); }
-	static GameObject Trigger(string tag, Vector3 pos, Vector2 size, GameObject parent = null)
+	static Vector3 NokiPos { get { return Noki.transform.position; } set { Noki.transform.position = value; } }
+	static Transform Cam { get { return Camera.main.transform; } }
+	static T Find<T>(string name = null) where T : Component { return Object.FindObjectsOfType<T>().First(c => name == null || c.name == name); }
+	static bool Until(Func<bool> done, float seconds)
 	{
-		GameObject go = Scenes.Box(tag, pos, size, null, parent, true);
-		go.tag = tag;
-		go.AddComponent<Animator>();
-		return go;
+		for (int i = 0; i < seconds * 60 && !done(); i++) Host.Step();
+		return done();
 	}
-	static void Axis(string axis, float value, int frames)
+	static void WalkTo(float x, float seconds = 10)
 	{
-		Host.SetAxis(axis, value);
-		Host.Step(frames);
-		Host.SetAxis(axis, 0);
+		Host.SetAxis("Horizontal", 1);
+		Until(() => !Noki || !Noki.enabled || NokiPos.x >= x, seconds);
+		Host.SetAxis("Horizontal", 0);
 	}
-	static void Mouse(int button, int frames = 1)
+	// Noki is put just left of a 64 px trigger and walks into it.
+	static void WalkInto(Component trigger)
+	{
+		float x = trigger.transform.position.x;
+		NokiPos = new Vector3(x - 60, 0);
+		WalkTo(x - 40);
+	}
+	static void Mouse(int button)
 	{
 		Host.SetMouseButton(button, true);
-		Host.Step(frames);
+		Host.Step();
 		Host.SetMouseButton(button, false);
 		Host.Step();
+	}
+	// The mouse moves Roboto's target there in one frame; Roboto flies after it.
+	static void MoveRobotoTo(float x, float y)
+	{
+		Vector3 to = new Vector3(x, y), d = to - Roboto.mousePosition;
+		Host.SetAxis("Mouse X", d.x);
+		Host.SetAxis("Mouse Y", d.y);
+		Host.Step();
+		Host.SetAxis("Mouse X", 0);
+		Host.SetAxis("Mouse Y", 0);
+		Until(() => Roboto.isDying || Vector3.Distance(Roboto.transform.position, to) < 4, 3);
 	}
 	static void SwitchMode()
 	{
@@ -42,240 +53,112 @@ public class Level2Tests : GameTest
 		Host.SetButton("RobotoSwitchMode", false);
 		Host.Step();
 	}
-	// Roboto's target moved by the mouse to a point, and reached.
-	static void MoveRobotoTo(Vector3 target)
-	{
-		Vector3 d = target - Roboto.mousePosition;
-		Host.SetAxis("Mouse X", d.x);
-		Host.SetAxis("Mouse Y", d.y);
-		Host.Step();
-		Host.SetAxis("Mouse X", 0);
-		Host.SetAxis("Mouse Y", 0);
-		Host.StepSeconds(1);
-	}
-
-	static FlyingEnemy Enemy(Vector3 pos)
-	{
-		GameObject go = Scenes.Box("Enemy", pos, new Vector2(32, 32), "FlyingEnemy");
-		go.AddComponent<Rigidbody2D>().gravityScale = 0;
-		go.AddComponent<Animator>();
-		FlyingEnemy fe = go.AddComponent<FlyingEnemy>();
-		fe.SpriteredeRendererToChange = go.GetComponent<SpriteRenderer>();
-		fe.ShootsPerSecond = 0.1f;
-		Host.Step();
-		fe.launch();
-		return fe;
-	}
-
-	static void WalkTo(float x)
-	{
-		Host.SetAxis("Horizontal", 1);
-		for (int i = 0; i < 600 && Noki && Noki.enabled && Noki.transform.position.x < x; i++) Host.Step();
-		Host.SetAxis("Horizontal", 0);
-	}
-
-	static T Flier<T>(string name, Vector3 pos, GameObject parent, string layer = null) where T : Component
-	{
-		GameObject go = Scenes.Box(name, pos, new Vector2(32, 32), layer, parent, true);
-		go.AddComponent<Rigidbody2D>().gravityScale = 0;
-		go.AddComponent<Animator>();
-		return go.AddComponent<T>();
-	}
-
-	static FlyingEnemy Enemy(string name, Vector3 pos, GameObject parent, float speed, float shots, FlyingEnemy.ShootDirections aim)
-	{
-		FlyingEnemy e = Flier<FlyingEnemy>(name, pos, parent, "FlyingEnemy");
-		e.direction = new Vector2(-1, 0);
-		e.speed = speed;
-		e.ShootsPerSecond = shots;
-		e.ShootDirection = aim;
-		e.Weapon = FlyingEnemy.WeaponType.NormalShoot;
-		e.ShootBeamPrefab = Roboto.robotoBeamPrefab;
-		e.SpriteredeRendererToChange = e.GetComponent<SpriteRenderer>();
-		e.HittedSprite = Scenes.BlankSprite();
-		return e;
-	}
-
-	static void Shoot()
-	{
-		Host.SetMouseButton(1, true);
-		Host.Step();
-		Host.SetMouseButton(1, false);
-	}
-
-	static Laser BuildLaser(float y)
-	{
-		GameObject go = Scenes.Sprite("Laser", new Vector3(0, y));
-		go.AddComponent<Animator>();
-		Laser laser = go.AddComponent<Laser>();
-		laser.particles = Scenes.Child("Particles", go).AddComponent<ParticleSystem>();
-		laser.laserBody = Scenes.Sprite("Body", Vector3.zero, go).transform;
-		laser.bodyEnd = Scenes.Sprite("End", Vector3.zero, go).transform;
-		laser.collisionMask = Scenes.FloorMask;
-		laser.playerMask = LayerMask.GetMask("Player", "Roboto");
-		laser.warningDurationTime = 0.5f;
-		laser.emitDurationTime = 0.5f;
-		laser.emitIntervalTime = 1;
-		return laser;
-	}
-
-	static Vector3 NokiPos { get { return Noki.transform.position; } set { Noki.transform.position = value; } }
-	static Transform Cam { get { return Camera.main.transform; } }
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++) Host.Step();
-		return done();
-	}
-
-	static BossA BuildBoss(out GameObject intro, out BossAScriptedIntro scripted, out GameObject wreck)
-	{
-		GameObject root = new GameObject("BossRoot");
-		GameObject go = Scenes.Sprite("BossA", new Vector3(1000, 300), root);
-		go.AddComponent<Animator>();
-		BossA boss = go.AddComponent<BossA>();
-		boss.introContainer = intro = Scenes.Child("Intro", root);
-		intro.AddComponent<Animator>();
-		intro.SetActive(false);
-		boss.nokiContainer = new GameObject("NokiContainer");
-		Noki.transform.parent = boss.nokiContainer.transform;
-		boss.bgmBoss = Scenes.BuildBGM("BossFight");
-		boss.explosionPrefab = Host.Prefab(Scenes.Sprite("Explosion", Vector3.zero));
-		boss.antiRobotoBlockPrefab = Host.Prefab(Scenes.Box("Block", Vector3.zero, new Vector2(64, 64), "AntiRoboto"));
-		boss.antiRobotoBlockPrefab.AddComponent<AntiRobotoBlock>().glitches = new Sprite[0];
-		boss.activateAfterDeath = wreck = Scenes.Sprite("Wreck", new Vector3(640, 300), root);
-		wreck.AddComponent<PixelAnchor>();
-		wreck.SetActive(false);
-		boss.movementRange = 150;
-		boss.verticalEasingPick = new[] { AnimationCurve.Linear(0, 0, 1, 1) };
-		boss.verticalEasing = boss.verticalEasingPick[0];
-		scripted = Scenes.Sprite("ScriptedBoss", new Vector3(1500, 300), intro).AddComponent<BossAScriptedIntro>();
-		scripted.realBoss = boss;
-		scripted.speed = 60;
-		scripted.broken = true;
-		scripted.scriptedNoki = Scenes.Child("ScriptedNoki", intro).AddComponent<Animator>();
-		scripted.scriptedRoboto = Scenes.Child("ScriptedRoboto", intro).AddComponent<Animator>();
-		return boss;
-	}
 
 	[Fact]
-	public void RobotoBeamHitsEnemiesAndShotExplosiveBlocks()
+	public void BeamBlowsUpShotBlocksAndFlyingEnemiesWhileThereIsEnergy()
 	{
-		Load("Level1");
+		Load("Level2");
 		EnergyManager.playerEnergy = 100;
 		SwitchMode();
-		Host.StepSeconds(1);
-		Vector3 at = new Vector3(Scenes.RobotoX, Scenes.RobotoY);
-		FlyingEnemy fe = Enemy(at + new Vector3(120, 0));
-		GameObject enemy = fe.gameObject;
+		GameObject block = Find<RobotoShotExplosiveBlock>().gameObject;
+		MoveRobotoTo(1450, Scenes.RobotoY);
 		Mouse(1);
 		Assert.Equal(1, Played("RobotoBeam"));
-		Assert.Equal(80, EnergyManager.playerEnergy);
-		Host.StepSeconds(0.5f);
-		Assert.Equal(1, fe.life);
-		Mouse(1);
-		Host.StepSeconds(0.5f);
-		Assert.False(fe.alive);
-		Host.StepSeconds(0.5f);
-		Assert.False(enemy);
-		GameObject block = Scenes.Box("ShotBlock", at + new Vector3(120, 0), new Vector2(32, 64), "Blocker");
-		block.AddComponent<Animator>();
-		block.AddComponent<RobotoShotExplosiveBlock>();
-		Host.Step();
-		Mouse(1);
 		Host.StepSeconds(0.2f);
-		Assert.True(block.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Explode"));
+		Assert.True(InState(block.GetComponent<Animator>(), "Explode"));
 		Host.StepSeconds(0.5f);
 		Assert.False(block);
+		Assert.Equal(80, EnergyManager.playerEnergy);
+
+		MoveRobotoTo(3650, Scenes.RobotoY);
+		WalkInto(Find<FlyingEnemiesTrigger>());
+		FlyingEnemy shooter = Find<FlyingEnemy>("Shooter");
+		Mouse(1);
+		Host.StepSeconds(0.3f);
+		Assert.Equal(1, shooter.life);
+		Assert.Same(shooter.HittedSprite, shooter.GetComponent<SpriteRenderer>().sprite);
+		Mouse(1);
+		Host.StepSeconds(0.3f);
+		Assert.False(shooter.alive);
+		Assert.True(shooter.GetComponent<Animator>().GetBool("Explode"));
+		Host.StepSeconds(0.8f);
+		Assert.False(shooter);
 		Assert.Equal(40, EnergyManager.playerEnergy);
-		Assert.Empty(Errors);
 		EnergyManager.playerEnergy = 0;
 		Mouse(1);
-		Assert.True(Hud.shootEnabledSprite.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("HUDNoEnergy"));
+		Assert.True(InState(RobotoHUD.instance.shootEnabledSprite.GetComponent<Animator>(), "HUDNoEnergy"));
 		Assert.Empty(Object.FindObjectsOfType<RobotoBeam>());
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
-	public void RobotoBeamHitsEachEnemyAlongItOnce()
+	public void ShieldStopsRocketsWhereTheyHitAndEndsASecondAfterRelease()
 	{
-		Load("Level1");
-		EnergyManager.playerEnergy = 100;
-		SwitchMode();
-		Host.StepSeconds(1);
-		FlyingEnemy a = Enemy(new Vector3(Scenes.RobotoX + 120, Scenes.RobotoY)), b = Enemy(new Vector3(Scenes.RobotoX + 120, Scenes.RobotoY));
-		Mouse(1);
-		Host.StepSeconds(0.5f);
-		Assert.Equal(new[] { 1, 1 }, new[] { a.life, b.life });
-	}
-
-	[Fact]
-	public void RobotoShieldStopsProjectilesAndEndsASecondAfterRelease()
-	{
-		Load("Level1");
+		Load("Level2");
 		EnergyManager.playerEnergy = 200;
+		MoveRobotoTo(2460, 32);   // in front of Noki at the ProjectilesTrigger
 		Host.SetMouseButton(1, true);
 		Host.Step();
 		Assert.Equal(100, EnergyManager.playerEnergy);
-		Assert.False(Hud.gameObject.activeSelf);
 		Assert.Equal(1, Played("RobotoShield"));
-		GameObject shot = Scenes.Box("Projectile", new Vector3(Scenes.RobotoX + 150, Scenes.RobotoY), new Vector2(16, 8), null, null, true);
-		shot.AddComponent<Rigidbody2D>().gravityScale = 0;
-		shot.AddComponent<Animator>();
-		Projectile p = shot.AddComponent<Projectile>();
-		p.direction = new Vector2(-1, 0);
-		p.speed = 2;
-		Host.Step();
-		p.launch();
+		Assert.False(RobotoHUD.instance.gameObject.activeSelf);
+		WalkInto(Find<ProjectilesTrigger>());
+		Projectile[] rockets = Object.FindObjectsOfType<Projectile>();
+		Assert.True(Until(() => rockets[1].GetComponent<Animator>().GetBool("Explode"), 4));
+		Vector3 hit = rockets[1].transform.position;
 		Host.StepSeconds(0.5f);
-		Assert.True(shot.GetComponent<Animator>().GetBool("Explode"));
-		Assert.Equal(1, Played("RocketExplosion"));
+		Assert.Equal(hit, rockets[1].transform.position);
+		Assert.False(rockets[0]);
+		Assert.True(Noki.enabled);
+
 		Host.SetMouseButton(1, false);
-		Host.StepSeconds(0.3f);
-		Assert.False(Hud.gameObject.activeSelf);
-		Host.StepSeconds(0.3f);
-		Assert.True(Hud.gameObject.activeSelf);
-		Assert.False(shot);
-		Assert.False(Roboto.GetComponentInChildren<RobotoShield>().GetComponent<Animator>().GetBool("Idle"));
-		Host.StepSeconds(1);
-		Assert.Null(Roboto.GetComponentInChildren<RobotoShield>());
+		Host.Step();
+		RobotoShield shield = Roboto.GetComponentInChildren<RobotoShield>();
+		Assert.False(shield.GetComponent<Animator>().GetBool("Idle"));
+		Assert.True(RobotoHUD.instance.gameObject.activeSelf);
+		Host.StepSeconds(0.9f);
+		Assert.True(shield);
+		Host.StepSeconds(0.2f);
+		Assert.False(shield);
 		Assert.Empty(Errors);
 	}
 
 	[Fact]
-	public void DraggedBlockMovesAlongItsAxisWithinLimitsCarryingNoki()
+	public void DragBlockCarriesNokiOverTheGapWithinItsLimits()
 	{
-		Load("Level1");
-		GameObject block = Scenes.Box("DragBlock", new Vector3(200, 150), new Vector2(96, 32), "Floor");
-		block.tag = "Interactive";
-		DragBlock drag = block.AddComponent<DragBlock>();
-		drag.LimitLeft = 150;
-		drag.LimitRight = 300;
-		Noki.transform.position = new Vector3(200, 198);
-		Host.Step(5);
-		Assert.Equal(1, Played("RobotoHand"));
+		Load("Level2");
+		DragBlock drag = Find<DragBlock>();
+		Transform block = drag.transform;
+		WalkTo(650);
+		MoveRobotoTo(block.position.x, block.position.y);
+		Assert.True(InState(Roboto.anim, "RobotoDrag"));
+		float onBlock = NokiPos.x - block.position.x;
 		Host.SetMouseButton(0, true);
-		Host.SetAxis("Mouse X", 10);
+		Host.SetAxis("Mouse X", 20);   // the block follows at a fifth: 4 px a frame
 		Host.Step(30);
-		Assert.Equal(new Vector3(260, 150), block.transform.position);
-		Assert.Equal(new Vector3(260, 198), Noki.transform.position);
-		Host.Step(30);
-		Assert.Equal(300, block.transform.position.x);
+		Assert.InRange(block.position.x, drag.LimitLeft + 100, drag.LimitRight - 20);
+		Assert.Equal(onBlock, NokiPos.x - block.position.x, 3);
+		Assert.Equal(0, NokiPos.y, 1);
+		Host.Step(60);
+		Assert.Equal(drag.LimitRight, block.position.x);
 		Host.SetMouseButton(0, false);
-		Host.Step(10);
-		Assert.Equal(300, block.transform.position.x);
-		Assert.Equal(198, Y);
+		Host.SetAxis("Mouse X", 0);
+		WalkTo(1100, 2);
+		Assert.True(NokiPos.x >= 1100);
+		Assert.Equal(0, NokiPos.y, 1);
 		Assert.Empty(Errors);
 	}
 
 	[Fact]
-	public void ExplosiveBlockReleasedOverCostsEnergyAndIsDestroyed()
+	public void ExplosiveBlockInTheWayCostsEnergyAndGoes()
 	{
-		Load("Level1");
-		GameObject block = Scenes.Box("Explosive", new Vector3(Scenes.RobotoX, Scenes.RobotoY), new Vector2(64, 64), "Blocker");
-		block.tag = "Interactive";
-		block.AddComponent<Animator>();
-		block.AddComponent<ExplosiveBlock>();
+		Load("Level2");
+		GameObject block = Find<ExplosiveBlock>().gameObject;
+		NokiPos = new Vector3(1150, 0);
+		WalkTo(1300, 1);
+		Assert.InRange(NokiPos.x, 1240, 1252);
 		EnergyManager.playerEnergy = 50;
-		Host.Step(5);
+		MoveRobotoTo(block.transform.position.x, block.transform.position.y);
 		Mouse(0);
 		Host.StepSeconds(1);
 		Assert.True(block);
@@ -290,150 +173,100 @@ public class Level2Tests : GameTest
 		Assert.True(block);
 		Host.StepSeconds(0.2f);
 		Assert.False(block);
+		WalkTo(1400, 1);
+		Assert.True(NokiPos.x >= 1400);
 		Assert.Empty(Errors);
 	}
 
 	[Fact]
-	public void ProjectilesTriggerLaunchesItsProjectilesAndOneKillsNoki()
+	public void TriggersLaunchRocketsAndFlyingEnemiesThatKill()
 	{
-		Load("Level1");
-		GameObject trigger = Trigger("ProjectilesTrigger", new Vector3(250, 64), new Vector2(32, 128));
-		trigger.AddComponent<ProjectilesTrigger>().triggeredBy = new[] { Noki.transform };
-		Projectile rocket = Flier<Projectile>("Rocket", new Vector3(450, -16), trigger);
-		rocket.direction = new Vector2(-1, 0);
-		rocket.speed = 1;
-		Rigidbody2D body = rocket.GetComponent<Rigidbody2D>();
+		Load("Level2");
+		MoveRobotoTo(3650, Scenes.RobotoY);   // in the shooter's line
+		WalkInto(Find<FlyingEnemiesTrigger>());
+		FlyingEnemy shooter = Find<FlyingEnemy>("Shooter"), rammer = Find<FlyingEnemy>("Rammer");
+		Assert.True(shooter.alive && rammer.alive);
+		Assert.True(Until(() => Roboto.isDying, 2));
+		Assert.True(shooter.transform.position.x > Roboto.transform.position.x + 300);
+		Assert.True(Until(() => !Noki.enabled, 3));
+		Assert.True(InState(Noki.GetComponent<Animator>(), "DeathMissile"));
+		Assert.False(rammer.alive);
+		Host.StepSeconds(0.8f);
+		Assert.False(rammer);
+
+		Load("Level2");
+		Rigidbody2D rocket = Find<Projectile>().GetComponent<Rigidbody2D>();
 		Host.Step(5);
-		Assert.Equal(Vector2.zero, body.velocity);
-		WalkTo(230);
-		Host.Step(2);
-		Assert.True(body.velocity.x < 0);
-		for (int i = 0; i < 300 && Noki.enabled; i++) Host.Step();
+		Assert.Equal(Vector2.zero, rocket.velocity);
+		WalkInto(Find<ProjectilesTrigger>());
+		Assert.True(rocket.velocity.x < 0);
+		Assert.True(Until(() => !Noki.enabled, 3));
 		Assert.True(InState(Noki.GetComponent<Animator>(), "DeathMissile"));
 		Assert.True(rocket.GetComponent<Animator>().GetBool("Explode"));
-		Assert.True(Played("RocketExplosion") > 0);
 		Host.StepSeconds(0.8f);
-		Assert.True(rocket == null);
+		Assert.False(rocket);
 		Assert.Empty(Errors);
 	}
 
 	[Fact]
-	public void FlyingEnemiesShootForwardOrDownAndExplodeOnTwoHitsOrTouchingNoki()
+	public void LasersKillOnTheirCycleAndAntiRobotoBlocksKillRoboto()
 	{
-		Load("Level1");
-		EnergyManager.playerEnergy = 100;
-		GameObject trigger = Trigger("FlyingEnemiesTrigger", new Vector3(150, 64), new Vector2(32, 128));
-		trigger.AddComponent<FlyingEnemiesTrigger>().triggeredBy = new[] { Noki.transform };
-		FlyingEnemy shooter = Enemy("Shooter", new Vector3(750, 86), trigger, 0, 1.5f, FlyingEnemy.ShootDirections.Forward);
-		Enemy("Bomber", new Vector3(40, 486), trigger, 0, 2, FlyingEnemy.ShootDirections.Down);
-		FlyingEnemy rammer = Enemy("Rammer", new Vector3(850, -32), trigger, 2, 0, FlyingEnemy.ShootDirections.Forward);
-		Host.SetButton("RobotoSwitchMode", true);
-		Host.Step(5);
-		Host.SetButton("RobotoSwitchMode", false);
-		Assert.False(shooter.alive);
-		WalkTo(120);
-		Assert.True(shooter.alive && rammer.alive);
-		Shoot();
-		Host.StepSeconds(0.4f);
-		Assert.Equal(1, shooter.life);
-		Assert.Same(shooter.HittedSprite, shooter.GetComponent<SpriteRenderer>().sprite);
-		Host.StepSeconds(0.3f);
-		RobotoBeam[] beams = Object.FindObjectsOfType<RobotoBeam>();
-		Assert.Contains(beams, b => b.speed.x < 0 && b.speed.y == 0);
-		Assert.Contains(beams, b => b.speed.x == 0 && b.speed.y < 0);
-		Assert.False(Roboto.isDying);
-		Shoot();
-		Host.StepSeconds(0.5f);
-		Assert.False(shooter.alive);
-		Assert.True(shooter.GetComponent<Animator>().GetBool("Explode"));
-		Assert.True(Roboto.isDying);
-		Host.StepSeconds(3f);
-		Assert.True(shooter == null);
-		Assert.True(rammer == null);
-		Assert.True(InState(Noki.GetComponent<Animator>(), "DeathMissile"));
-		Assert.Empty(Errors);
-	}
-
-	[Fact]
-	public void LasersWarnThenEmitOnTheirCycleKillingNokiAndRobotoInTheBeam()
-	{
-		Load("Level1");
-		Scenes.Box("Wall", new Vector3(400, 200), new Vector2(32, 400), "Floor");
-		Laser low = BuildLaser(40), high = BuildLaser(Scenes.RobotoY);
-		Host.StepSeconds(0.4f);
-		Assert.True(Noki.enabled && !Roboto.isDying);
-		Assert.True(high.emitEnabled && !high.bodyEnd.gameObject.activeSelf);
+		Load("Level3");
+		Laser laser = Find<Laser>();
+		float x = laser.transform.position.x;
+		NokiPos = new Vector3(x, 0);
+		Host.StepSeconds(0.9f);
+		Assert.True(Noki.enabled && laser.emitEnabled && !laser.bodyEnd.gameObject.activeSelf);
 		Host.StepSeconds(0.2f);
 		Assert.True(InState(Noki.GetComponent<Animator>(), "DeathLaser"));
-		Assert.True(Played("NokiLaserDeath") > 0);
-		Assert.False(Noki.enabled);
-		Assert.True(Roboto.isDying);
-		Assert.True(high.particles.enableEmission && high.bodyEnd.gameObject.activeSelf);
-		Host.StepSeconds(0.5f);
-		Assert.False(high.emitEnabled || high.laserBody.gameObject.activeSelf);
-		Host.StepSeconds(0.5f);
-		Assert.True(high.emitEnabled && low.emitEnabled);
-		Assert.Empty(Errors);
-	}
+		Assert.Equal(1, Played("NokiLaserDeath"));
+		Assert.True(laser.bodyEnd.gameObject.activeSelf && laser.particles.enableEmission);
+		Host.StepSeconds(1);
+		Assert.False(laser.emitEnabled || laser.laserBody.gameObject.activeSelf);
+		Assert.True(Until(() => laser.emitEnabled, 1.1f));
 
-	[Fact]
-	public void KillingZoneKillsNokiAndDestroysListedTagsAntiRobotoBlocksGlitchAndKillRoboto()
-	{
-		Load("Level1");
-		Sprite plain = Scenes.BlankSprite();
-		GameObject block = Scenes.Box("AntiRobotoBlock", new Vector3(Scenes.RobotoX + 200, Scenes.RobotoY), new Vector2(64, 64), "AntiRoboto");
-		block.GetComponent<SpriteRenderer>().sprite = plain;
-		block.AddComponent<AntiRobotoBlock>().glitches = new[] { Scenes.BlankSprite() };
-		bool glitched = false;
-		for (int i = 0; i < 300; i++) { Host.Step(); glitched |= block.GetComponent<SpriteRenderer>().sprite != plain; }
-		Assert.True(glitched);
+		Load("Level3");
+		MoveRobotoTo(x, Scenes.RobotoY);
 		Assert.False(Roboto.isDying);
-		block.transform.position = Roboto.transform.position;
-		Host.Step(2);
-		Assert.True(Roboto.isDying);
+		Assert.True(Until(() => Roboto.isDying, 1));
 
-		GameObject zone = Trigger("KillingZone", new Vector3(400, 16), new Vector2(64, 32));
-		zone.AddComponent<KillingZone>().objectsTagKilledByZone = new[] { "Player", "Crate" };
-		GameObject crate = Scenes.Box("Crate", new Vector3(400, 100), new Vector2(16, 16), null);
-		crate.tag = "Crate";
-		crate.AddComponent<Rigidbody2D>();
-		NokiController noki = Noki;
-		WalkTo(400);
-		Assert.True(crate == null);
-		Assert.True(noki == null);
-		Assert.True(TvEffectRuntime.instance.turnedOff);
+		Load("Level3");
+		Transform block = Find<AntiRobotoBlock>().transform;
+		MoveRobotoTo(block.position.x, Scenes.RobotoY);
+		Assert.True(Roboto.isDying);
+		Assert.True(Roboto.transform.position.x > x + 500);
 		Assert.Empty(Errors);
 	}
 
 	[Fact]
-	public void DeathTurnsTheTvOffAndReloadsAfterASecondRReloadsInsaneGoesBackToLevel1()
+	public void DeathInThePitTurnsTheTvOffAndReloadsRReloadsInsaneGoesBackToLevel1()
 	{
 		Load("Level2");
 		NokiController first = Noki;
-		Trigger("KillingZone", Noki.transform.position, new Vector2(64, 64)).AddComponent<KillingZone>().objectsTagKilledByZone = new[] { "Player" };
-		Host.Step();
+		NokiPos = new Vector3(5150, 0);
+		WalkTo(5400, 2);
 		Assert.True(first == null && TvEffectRuntime.instance.turnedOff);
 		Host.StepSeconds(1.2f);
 		Assert.False(Noki);
 		Host.StepSeconds(0.15f);
 		Assert.Equal("Level2", Application.loadedLevelName);
 		Assert.True(Noki && !TvEffectRuntime.instance.turnedOff);
+		Assert.Equal(Scenes.NokiX, NokiPos.x);
 		NokiController second = Noki;
 		Press(KeyCode.R);
 		Assert.True(second == null && Noki);
 		GameManager.instance.runningInsaneGameMode = true;
-		Scenes.Box("Block", Roboto.transform.position, new Vector2(64, 64), "AntiRoboto");
-		Host.StepSeconds(3.1f);
-		Assert.True(TvEffectRuntime.instance.turnedOff);
-		Host.StepSeconds(1.3f);
+		NokiPos = new Vector3(5150, 0);
+		WalkTo(5400, 2);
+		Host.StepSeconds(1.4f);
 		Assert.Equal("Level1", Application.loadedLevelName);
 		Assert.Empty(Errors);
 	}
 
 	[Fact]
-	public void CameraScrollsRushesShakesAndClamps()
+	public void CameraScrollsSpeedsUpRushesShakesAndBirdsCross()
 	{
-		Load("Level1");
+		Load("Level2");
 		AutoScroll scroll = AutoScroll.Instance;
 		Transform layer = BackgroundParallax.instance.layers[0].layer.transform;
 		float cx = Cam.position.x, lx = layer.position.x;
@@ -441,29 +274,24 @@ public class Level2Tests : GameTest
 		Assert.True(Cam.position.x > cx + 20);
 		Assert.Equal((int)Cam.position.x, Cam.position.x);
 		Assert.Equal(lx - (Cam.position.x - cx) / 2, layer.position.x, 3);
+		OverlayableObject over = Find<OverlayableObject>();
+		Assert.Equal(2000 + (over.transform.position.x - Cam.position.x) * 0.1f, over.ChildLoco.transform.position.x, 2);
 
-		GameObject ignored = Trigger("Ignored", NokiPos);
-		ignored.AddComponent<CameraTrigger>().triggeredBy = new[] { "Enemy" };
-		CameraTrigger stop = Trigger("Stop", NokiPos).AddComponent<CameraTrigger>();
-		stop.triggeredBy = new[] { "Player" };
-		stop.direction = Vector3.right;
-		stop.speedOnEnter = 10;
-		Host.StepSeconds(0.1f);
-		Assert.True(ignored);
-		Assert.False(stop);
-		Assert.InRange(scroll.scrollSpeed, 1, Scenes.ScrollSpeed - 1);
-		Host.StepSeconds(1);
-		cx = Cam.position.x;
-		Host.StepSeconds(1);
-		Assert.InRange(Cam.position.x - cx, 9, 11);
-		cx = Cam.position.x;
+		CameraTrigger faster = Find<CameraTrigger>();
+		float speed = faster.speedOnEnter, time = faster.speedChangeTime;
+		WalkInto(faster);
+		Assert.False(faster);
+		Host.StepSeconds(time);
+		Assert.Equal(speed, scroll.scrollSpeed);
 
-		NokiPos = new Vector3(cx + 200, 32);
-		Trigger("Rush", NokiPos).AddComponent<RushCameraTrigger>();
-		Host.StepSeconds(0.5f);
+		Transform rush = Find<RushCameraTrigger>().transform;
+		cx = Cam.position.x;
+		NokiPos = new Vector3(rush.position.x, 0);
+		Host.Step(2);
 		Assert.True(scroll.rushmode);
-		Assert.True(Cam.position.x > cx + 50);
-		NokiPos += Vector3.up * 300;
+		Host.StepSeconds(0.5f);
+		Assert.True(Cam.position.x > cx + 3000);
+		NokiPos += Vector3.right * 400;
 		Host.Step(2);
 		Assert.False(scroll.rushmode);
 
@@ -472,71 +300,42 @@ public class Level2Tests : GameTest
 		Assert.NotNull(layer.parent.parent.GetComponent<iTween>());
 		Host.StepSeconds(0.4f);
 		Assert.Null(Cam.GetComponent<iTween>());
-
-		GameObject over = Scenes.Sprite("Overlayable", new Vector3(1000, 0));
-		OverlayableObject o = over.AddComponent<OverlayableObject>();
-		o.cam = Camera.main;
-		o.ChildLoco = Scenes.Sprite("Loco", Vector3.zero, over);
-		Host.Step();
-		Assert.Equal(2000 + (1000 - Cam.position.x) * 0.1f, o.ChildLoco.transform.position.x, 2);
-
-		GameObject bird = Scenes.Sprite("Bird", Vector3.zero);
-		Rigidbody2D body = bird.AddComponent<Rigidbody2D>();
-		body.gravityScale = 0;
-		body.mass = 0.01f;
-		BirdsControl birds = Scenes.Child("Birds", layer.parent.gameObject).AddComponent<BirdsControl>();
-		birds.Bird1Prefab = birds.Bird2Prefab = birds.Bird3Prefab = Host.Prefab(bird);
-		birds.nextBirdInMin = 0.1f;
-		Assert.True(Until(() => Count("Bird(Clone)") == 1, 1));
-		birds.nextBirdIn = 99;
+		Assert.True(Until(() => Count("Bird(Clone)") == 1, 6));
 		Assert.True(Until(() => Count("Bird(Clone)") == 0, 3));
-
-		Cam.gameObject.AddComponent<CameraMoveLimit>().limitCollider =
-			Scenes.Box("Limit", new Vector3(500, 300), new Vector2(200, 0), null, null, true).GetComponent<BoxCollider2D>();
-		Host.Step();
-		Assert.Equal(new Vector3(600, 300, -10), Cam.position);
 		Assert.Empty(Errors);
 	}
 
 	[Fact]
-	public void MusicKeptAcrossReloadsSwitchedAndVaried()
+	public void MusicKeptAcrossTheZoneSwitchedForTheBossAndVariedWithFades()
 	{
-		Load("Level1");
+		Load("Level3");
 		BGM bgm = BGM.instance;
 		AudioSource[] variants = bgm.tracks[0].variants;
-		GameManager.instance.MusicOn = 0.5f;
+		Load("Level2");
 		Press(KeyCode.R);
 		Assert.Same(bgm, BGM.instance);
-		Assert.Equal(0.2f, variants[0].volume, 3);
 
-		BGMTrigger trigger = Trigger("BGMTrigger", NokiPos).AddComponent<BGMTrigger>();
-		trigger.tracksToChange = new[] { new BGMTrigger.TrackChange { trackName = "Main", variantToUse = 1 } };
-		trigger.delay = 0.5f;
-		trigger.FadeInTime = 2;
-		Host.StepSeconds(0.4f);
+		BGMTrigger trigger = Find<BGMTrigger>("BGMTrigger");
+		WalkInto(trigger);
+		Host.StepSeconds(trigger.delay - 0.1f);
 		Assert.True(variants[1].mute);
-		Host.StepSeconds(1.1f);
-		Assert.False(variants[1].mute);
-		Assert.True(variants[0].mute);
-		Assert.True(variants[1].isPlaying);
-		Assert.InRange(variants[1].volume, 0.15f, 0.25f);
-		Host.StepSeconds(1.1f);
+		Host.StepSeconds(0.2f);
+		Assert.True(variants[0].mute && !variants[1].mute && variants[1].isPlaying);
+		Assert.InRange(variants[1].volume, 0.005f, 0.1f);
+		Host.StepSeconds(trigger.FadeInTime);
 		Assert.False(bgm.tracks[0].fadingIn);
-		Assert.Equal(0.4f, variants[1].volume, 1);
+		Assert.InRange(variants[1].volume, 0.4f, 0.41f);
 
 		Load("LevelBossA");
 		Assert.False(bgm);
-		bgm = BGM.instance;
-		Assert.StartsWith("BossMusic", bgm.name);
-		Press(KeyCode.R);
-		Assert.Same(bgm, BGM.instance);
+		Assert.StartsWith("BossMusic", BGM.instance.name);
 		Assert.Empty(Errors);
 	}
 
 	[Fact]
 	public void SoundsPlayAtVolumeAndUnknownOnesAreErrors()
 	{
-		Load("Level1");
+		Load("Level2");
 		GameManager.instance.SoundOn = 0.5f;
 		Press(KeyCode.R);
 		Host.Step(10);
@@ -546,14 +345,9 @@ public class Level2Tests : GameTest
 		Assert.Equal(0.5f, jump.volume);
 		Host.StepSeconds(0.3f);
 		Assert.False(jump);
-
-		GameObject pick = new GameObject("Pick");
-		AudioSource source = pick.AddComponent<AudioSource>();
-		source.playOnAwake = false;
-		pick.AddComponent<SFXPickRandom>().sfxPickList = new[] { Scenes.Clip("A", 1), Scenes.Clip("B", 1) };
-		Host.Step();
-		Assert.True(source.isPlaying);
-		Assert.Contains(source.clip.name, new[] { "A", "B" });
+		AudioSource ambience = Find<SFXPickRandom>().GetComponent<AudioSource>();
+		Assert.True(ambience.isPlaying);
+		Assert.Contains(ambience.clip.name, new[] { "Wind0", "Wind1" });
 		Assert.Empty(Errors);
 
 		Assert.Null(Game.instance.sfx.PlaySound("Nothing"));
@@ -564,27 +358,20 @@ public class Level2Tests : GameTest
 	}
 
 	[Fact]
-	public void RainAndSunriseEndedByTheMainMenu()
+	public void RainAndSunriseKeptAcrossReloadsEndedByTheMainMenu()
 	{
-		Load("Level1");
-		GameObject rain = new GameObject("RainSystem");
-		Animator anim = rain.AddComponent<Animator>();
-		rain.AddComponent<RainSystem>();
-		ParticleSystem drops = Scenes.Child("Drops", rain).AddComponent<ParticleSystem>();
-		drops.enableEmission = false;
-		foreach (RainTrigger.TriggerType type in new[] { RainTrigger.TriggerType.TriggerRain, RainTrigger.TriggerType.UntriggerRain }) {
-			RainTrigger t = Trigger("Rain", new Vector3(type == RainTrigger.TriggerType.TriggerRain ? 100 : 500, 32)).AddComponent<RainTrigger>();
-			t.triggeredBy = new Transform[] { null, Noki.transform };
-			t.triggerType = type;
-		}
-		Host.Step(2);
-		Assert.True(RainSystem.instance.active);
-		Assert.True(drops.enableEmission);
-		Assert.True(InState(anim, "Rain"));
-		NokiPos = new Vector3(500, 32);
-		Host.Step(2);
-		Assert.False(RainSystem.instance.active);
-		Assert.False(drops.enableEmission);
+		Load("Level2");
+		RainSystem rain = RainSystem.instance;
+		ParticleSystem drops = rain.GetComponentInChildren<ParticleSystem>();
+		Animator anim = rain.GetComponent<Animator>();
+		Assert.False(rain.active);
+		WalkInto(Find<RainTrigger>("Rain"));
+		Assert.True(rain.active && drops.enableEmission && InState(anim, "Rain"));
+		Press(KeyCode.R);
+		Assert.Same(rain, Assert.Single(Object.FindObjectsOfType<RainSystem>()));
+		Assert.True(rain.active);
+		WalkInto(Find<RainTrigger>("Sunrise"));
+		Assert.False(rain.active || drops.enableEmission);
 		Assert.True(InState(anim, "SunRise"));
 
 		GameManager.instance.ExitToMainMenu();

@@ -1,21 +1,14 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
 public class BossTests : GameTest
 {
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++) Host.Step();
-		return done();
-	}
 
 	[Fact]
 	public void BossAIntroFightDeathAndRetry()
 	{
-		typeof(BossA).GetField("firstTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		Load("LevelBossA");
 		BossAScriptedIntro scripted = Object.FindObjectOfType<BossAScriptedIntro>();
 		BossA boss = scripted.realBoss;

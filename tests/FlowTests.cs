@@ -8,13 +8,6 @@ public class FlowTests : GameTest
 {
 	static GameObject Trigger(string name, Vector3 pos, GameObject parent = null) { return Scenes.Box(name, pos, new Vector2(64, 64), null, parent, true); }
 
-	static Vector3 NokiPos { get { return Noki.transform.position; } set { Noki.transform.position = value; } }
-	static Transform Cam { get { return Camera.main.transform; } }
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++) Host.Step();
-		return done();
-	}
 
 	[Fact]
 	public void NSkipsTheLevelAndALevelNotOnTheMapLoadsStraightAway()

@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -18,6 +19,8 @@ public abstract class GameTest : IDisposable
 		File.Delete(prefs);
 		Host.PrefsPath = prefs;
 		EnergyManager.playerEnergy = 0;
+		// a new run of the program: the boss's intro plays the first time
+		typeof(BossA).GetField("firstTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		Scenes.Register();
 	}
 
@@ -48,6 +51,35 @@ public abstract class GameTest : IDisposable
 	// How many copies of the sound are playing (SFXManager plays clones of its named children).
 	protected static int Played(string sound) { return Object.FindObjectsOfType<AudioSource>().Count(a => a.name == sound + "(Clone)"); }
 	protected static bool InState(Animator a, string state) { return a.GetCurrentAnimatorStateInfo(0).IsName(state); }
+
+	protected static Vector3 NokiPos { get { return Noki.transform.position; } set { Noki.transform.position = value; } }
+	protected static Transform Cam { get { return Camera.main.transform; } }
+
+	protected static bool Until(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds * 60 && !done(); i++) Host.Step();
+		return done();
+	}
+
+	protected static void Mouse(int button, int frames = 1)
+	{
+		Host.SetMouseButton(button, true);
+		Host.Step(frames);
+		Host.SetMouseButton(button, false);
+		Host.Step();
+	}
+
+	// The mouse moves Roboto's target there in one frame; Roboto flies after it.
+	protected static void MoveRobotoTo(float x, float y)
+	{
+		Vector3 to = new Vector3(x, y), d = to - Roboto.mousePosition;
+		Host.SetAxis("Mouse X", d.x);
+		Host.SetAxis("Mouse Y", d.y);
+		Host.Step();
+		Host.SetAxis("Mouse X", 0);
+		Host.SetAxis("Mouse Y", 0);
+		Until(() => Roboto.isDying || Vector3.Distance(Roboto.transform.position, to) < 4, 3);
+	}
 
 	protected static Animator MenuAnimator { get { return MenuHandler.instance.GetComponent<Animator>(); } }
 

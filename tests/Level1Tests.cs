@@ -12,7 +12,6 @@ public class Level1Tests : GameTest
 	static RobotoHUD Hud { get { return RobotoHUD.instance; } }
 	static float X { get { return Noki.transform.position.x; } }
 	static float Y { get { return Noki.transform.position.y; } }
-	static Vector3 NokiPos { get { return Noki.transform.position; } set { Noki.transform.position = value; } }
 	static Transform Find(string name) { return Object.FindObjectsOfType<Transform>().First(t => t.name == name); }
 
 	static void Axis(string axis, float value, int frames)
@@ -21,34 +20,11 @@ public class Level1Tests : GameTest
 		Host.Step(frames);
 		Host.SetAxis(axis, 0);
 	}
-	static void Mouse(int button, int frames = 1)
-	{
-		Host.SetMouseButton(button, true);
-		Host.Step(frames);
-		Host.SetMouseButton(button, false);
-		Host.Step();
-	}
-	// Roboto's target moved by the mouse to a point, and reached.
-	static void MoveRobotoTo(Vector3 target)
-	{
-		Vector3 d = target - Roboto.mousePosition;
-		Host.SetAxis("Mouse X", d.x);
-		Host.SetAxis("Mouse Y", d.y);
-		Host.Step();
-		Host.SetAxis("Mouse X", 0);
-		Host.SetAxis("Mouse Y", 0);
-		Host.StepSeconds(1);
-	}
 	static void WalkTo(float x)
 	{
 		Host.SetAxis("Horizontal", 1);
 		for (int i = 0; i < 900 && Noki.enabled && X < x; i++) Host.Step();
 		Host.SetAxis("Horizontal", 0);
-	}
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++) Host.Step();
-		return done();
 	}
 
 	[Fact]
@@ -207,7 +183,7 @@ public class Level1Tests : GameTest
 		Assert.Equal(sw.blocksAttached.Count, Object.FindObjectsOfType<AntiRobotoBlock>().Length);
 		Host.StepSeconds(0.6f);
 		Assert.Empty(Object.FindObjectsOfType<AntiRobotoBlock>());
-		MoveRobotoTo(new Vector3(1700, 300));
+		MoveRobotoTo(1700, 300);
 		Assert.True(Roboto.transform.position.x > 1640 && !Roboto.isDying);
 		float x = X;
 		Axis("Horizontal", 1, 30);
@@ -243,10 +219,10 @@ public class Level1Tests : GameTest
 		Assert.Equal(1, Count("Platform(Clone)"));
 		Assert.Equal(200, EnergyManager.playerEnergy);
 		Assert.Equal(1, Played("RobotoPutsPlatform"));
-		MoveRobotoTo(new Vector3(Scenes.NokiX, 90));
+		MoveRobotoTo(Scenes.NokiX, 90);
 		Mouse(0);
 		Assert.Equal(1, Count("Platform(Clone)"));
-		MoveRobotoTo(new Vector3(400, 200));
+		MoveRobotoTo(400, 200);
 		Mouse(0);
 		Assert.Equal(2, Count("Platform(Clone)"));
 		Assert.InRange(Object.FindObjectsOfType<Transform>().Last(t => t.name == "Platform(Clone)").position.y, 148, 158);

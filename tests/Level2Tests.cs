@@ -7,14 +7,7 @@ using Object = UnityEngine.Object;
 
 public class Level2Tests : GameTest
 {
-	static Vector3 NokiPos { get { return Noki.transform.position; } set { Noki.transform.position = value; } }
-	static Transform Cam { get { return Camera.main.transform; } }
 	static T Find<T>(string name = null) where T : Component { return Object.FindObjectsOfType<T>().First(c => name == null || c.name == name); }
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++) Host.Step();
-		return done();
-	}
 	static void WalkTo(float x, float seconds = 10)
 	{
 		Host.SetAxis("Horizontal", 1);
@@ -27,24 +20,6 @@ public class Level2Tests : GameTest
 		float x = trigger.transform.position.x;
 		NokiPos = new Vector3(x - 60, 0);
 		WalkTo(x - 40);
-	}
-	static void Mouse(int button)
-	{
-		Host.SetMouseButton(button, true);
-		Host.Step();
-		Host.SetMouseButton(button, false);
-		Host.Step();
-	}
-	// The mouse moves Roboto's target there in one frame; Roboto flies after it.
-	static void MoveRobotoTo(float x, float y)
-	{
-		Vector3 to = new Vector3(x, y), d = to - Roboto.mousePosition;
-		Host.SetAxis("Mouse X", d.x);
-		Host.SetAxis("Mouse Y", d.y);
-		Host.Step();
-		Host.SetAxis("Mouse X", 0);
-		Host.SetAxis("Mouse Y", 0);
-		Until(() => Roboto.isDying || Vector3.Distance(Roboto.transform.position, to) < 4, 3);
 	}
 	static void SwitchMode()
 	{

@@ -60,23 +60,10 @@ public static partial class Scenes
 			sw.blocksAttached.Add(block);
 		}
 
-		GameObject checkpoint = Box("Checkpoint", new Vector3(1800, 64), new Vector2(32, 128), null, null, true);
-		checkpoint.AddComponent<Animator>();
-		Checkpoint cp = checkpoint.AddComponent<Checkpoint>();
-		cp.sytems = checkpoint.AddComponent<ParticleSystem>();
-		cp.energyToGiveToPlayer = 100;
+		CheckpointAt(1800);
 
 		Box("ClimbSensor", new Vector3(Level1Ledge + 16, Level1LedgeTop), new Vector2(48, 80), null, null, true).tag = "ClimbSensor";
 
-		Box("EndLevel", new Vector3(2700, 64), new Vector2(64, 128), null, null, true)
-			.AddComponent<EndLevel>().triggeredBy = new[] { "Player" };
-	}
-
-	static GameObject EnergyPickup(Vector3 pos)
-	{
-		GameObject go = Box("Energy", pos, new Vector2(32, 32), null, null, true);
-		go.AddComponent<Animator>();
-		go.AddComponent<Energy>();
-		return go;
+		EndLevelAt(2700);
 	}
 }

@@ -12,8 +12,8 @@ public static partial class Scenes
 	static void Level2(GameObject floor)
 	{
 		Floor(floor, 8000, 600, 984, 5200, 5296);
-		EnergyAt(300);
-		EnergyAt(400);
+		EnergyPickup(new Vector3(300, 16));
+		EnergyPickup(new Vector3(400, 16));
 
 		GameObject drag = Box("DragBlock", new Vector3(664, -32), new Vector2(128, 64), "Floor");
 		drag.tag = "Interactive";
@@ -26,8 +26,8 @@ public static partial class Scenes
 		explosive.AddComponent<ExplosiveBlock>();
 		foreach (float x in new[] { 1600f, 1800f })
 			Wall("ShotBlock", x, "Blocker").AddComponent<RobotoShotExplosiveBlock>();
-		EnergyAt(2000);
-		EnergyAt(2100);
+		EnergyPickup(new Vector3(2000, 16));
+		EnergyPickup(new Vector3(2100, 16));
 		CheckpointAt(2250);
 
 		Transform noki = Object.FindObjectOfType<NokiController>().transform;
@@ -82,8 +82,8 @@ public static partial class Scenes
 	static void Level3(GameObject floor)
 	{
 		Floor(floor, 3000, 1900, 2000);
-		EnergyAt(300);
-		EnergyAt(400);
+		EnergyPickup(new Vector3(300, 16));
+		EnergyPickup(new Vector3(400, 16));
 		LaserAt(700);
 		Wall("ShotBlock", 1100, "Blocker").AddComponent<RobotoShotExplosiveBlock>();
 		GameObject ceiling = Box("AntiRobotoBlock", new Vector3(1500, 440), new Vector2(128, 640), "AntiRoboto");
@@ -165,27 +165,5 @@ public static partial class Scenes
 		RainTrigger rain = Trigger(type == RainTrigger.TriggerType.TriggerRain ? "Rain" : "Sunrise", x, 64).AddComponent<RainTrigger>();
 		rain.triggeredBy = new[] { noki };
 		rain.triggerType = type;
-	}
-
-	static void EnergyAt(float x)
-	{
-		GameObject energy = Box("Energy", new Vector3(x, 16), new Vector2(32, 32), null, null, true);
-		energy.AddComponent<Animator>();
-		energy.AddComponent<Energy>();
-	}
-
-	static void CheckpointAt(float x)
-	{
-		GameObject checkpoint = Box("Checkpoint", new Vector3(x, 64), new Vector2(32, 128), null, null, true);
-		checkpoint.AddComponent<Animator>();
-		Checkpoint cp = checkpoint.AddComponent<Checkpoint>();
-		cp.sytems = checkpoint.AddComponent<ParticleSystem>();
-		cp.energyToGiveToPlayer = 100;
-	}
-
-	static void EndLevelAt(float x)
-	{
-		Box("EndLevel", new Vector3(x, 64), new Vector2(64, 128), null, null, true)
-			.AddComponent<EndLevel>().triggeredBy = new[] { "Player" };
 	}
 }

@@ -10,8 +10,7 @@ public static partial class Scenes
 	static void LevelBossA(GameObject floor)
 	{
 		Solid(floor, -200, BossEndX + 400, 0);
-		Box("EndLevel", new Vector3(BossEndX, 64), new Vector2(64, 128), null, null, true)
-			.AddComponent<EndLevel>().triggeredBy = new[] { "Player" };
+		EndLevelAt(BossEndX);
 
 		// the boss music starts muted (LevelConfig.SwitchBGM): this turns it on where Noki is when the intro ends
 		BGMTrigger music = Box("BossMusicTrigger", new Vector3(NokiX, 64), new Vector2(128, 128), null, null, true)
@@ -21,11 +20,8 @@ public static partial class Scenes
 		// energy for the beam: three pickups in front of Noki; a fourth is the prefab of those EnergySpawnArea
 		// puts on the floor ahead as the camera moves
 		GameObject energy = null;
-		for (int i = 0; i < 4; i++) {
-			energy = Box("Energy", new Vector3(200 + 60 * i, 16), new Vector2(32, 32), null, null, true);
-			energy.AddComponent<Animator>();
-			energy.AddComponent<Energy>();
-		}
+		for (int i = 0; i < 4; i++)
+			energy = EnergyPickup(new Vector3(200 + 60 * i, 16));
 		EnergySpawnArea spawn = Box("EnergySpawnArea", new Vector3(1100, 24), new Vector2(300, 16), null, null, true)
 			.AddComponent<EnergySpawnArea>();
 		spawn.prefabList = new[] { Host.Prefab(energy) };

@@ -12,7 +12,6 @@ public static partial class Scenes
 	public const float NokiSpeed = 200f;      // NokiController.maxSpeed, px/s
 	public const float ScrollSpeed = 30f;     // AutoScroll.newSpeed, px/s
 	public const float NokiX = 100f, RobotoX = 200f, RobotoY = 150f;
-	public const float EnergyX = 300f, CheckpointX = 600f, EndLevelX = 1800f, LevelLength = 2200f;
 	public const float CameraX = 640f, CameraY = 300f;
 
 	public static Zone zone;
@@ -136,21 +135,27 @@ public static partial class Scenes
 		return box;
 	}
 
-	// Until each level has its own parts: floor, an energy pickup, a checkpoint and the end.
-	static void Generic(GameObject floor)
+	// Parts every level has: energy pickups, a checkpoint, the end.
+	static GameObject EnergyPickup(Vector3 pos)
 	{
-		Solid(floor, -200, LevelLength, 0);
-		GameObject energy = Box("Energy", new Vector3(EnergyX, 16), new Vector2(32, 32), null, null, true);
-		energy.AddComponent<Animator>();
-		energy.AddComponent<Energy>();
+		GameObject go = Box("Energy", pos, new Vector2(32, 32), null, null, true);
+		go.AddComponent<Animator>();
+		go.AddComponent<Energy>();
+		return go;
+	}
 
-		GameObject checkpoint = Box("Checkpoint", new Vector3(CheckpointX, 64), new Vector2(32, 128), null, null, true);
+	static void CheckpointAt(float x)
+	{
+		GameObject checkpoint = Box("Checkpoint", new Vector3(x, 64), new Vector2(32, 128), null, null, true);
 		checkpoint.AddComponent<Animator>();
 		Checkpoint cp = checkpoint.AddComponent<Checkpoint>();
 		cp.sytems = checkpoint.AddComponent<ParticleSystem>();
 		cp.energyToGiveToPlayer = 100;
+	}
 
-		Box("EndLevel", new Vector3(EndLevelX, 64), new Vector2(64, 128), null, null, true)
+	static void EndLevelAt(float x)
+	{
+		Box("EndLevel", new Vector3(x, 64), new Vector2(64, 128), null, null, true)
 			.AddComponent<EndLevel>().triggeredBy = new[] { "Player" };
 	}
 

@@ -37,8 +37,8 @@ public static class Program
 
 		string line;
 		while (!Host.Quitted && (line = Prompt()) != null) {
-			string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 0 || words[0].StartsWith("#"))
+			string[] words = line.Split('#')[0].Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);   // '#' starts a comment
+			if (words.Length == 0)
 				continue;
 			if (words[0] == "quit")
 				break;

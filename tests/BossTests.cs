@@ -1,11 +1,9 @@
-using System;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
 public class BossTests : GameTest
 {
-
 	[Fact]
 	public void BossAIntroFightDeathAndRetry()
 	{
@@ -47,9 +45,7 @@ public class BossTests : GameTest
 		Host.Step();
 		Host.SetAxis("Mouse Y", 0);
 		Host.StepSeconds(0.3f);
-		Host.SetMouseButton(1, true);
-		Host.Step();
-		Host.SetMouseButton(1, false);
+		Mouse(1);
 		Assert.True(Until(() => boss.health == 95, 0.5f));
 		for (int i = 0; i < 19; i++) boss.gameObject.SendMessage("OnRobotoBeamHit");
 		Assert.False(wreck.activeSelf);

@@ -1,5 +1,5 @@
-// The start: Unity's part (the host). Registers the scenes, loads the splash and lets it hand on to "Menu", then runs the commands read from
-// standard input, printing the game's new log lines and a one-line state after each.
+// The start: Unity's part (the host). Registers the scenes, loads the splash and lets it hand on to "Menu",
+// then runs the commands read from standard input, printing the game's new log lines and a one-line state after each.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -127,12 +127,11 @@ public static partial class Scenes
 
 	// A solid part of the level's floor object: ground, walls and ledges are one object, as the scripts
 	// expect (StepProcessor steps up only where two floor objects meet: the floor and a step on it).
-	public static BoxCollider2D Solid(GameObject floor, float left, float right, float top, float bottom = -64)
+	public static void Solid(GameObject floor, float left, float right, float top, float bottom = -64)
 	{
 		BoxCollider2D box = floor.AddComponent<BoxCollider2D>();
 		box.offset = new Vector2((left + right) / 2, (top + bottom) / 2);
 		box.size = new Vector2(right - left, top - bottom);
-		return box;
 	}
 
 	// Parts every level has: energy pickups, a checkpoint, the end.

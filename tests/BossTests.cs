@@ -32,9 +32,7 @@ public class BossTests : GameTest
 		Assert.Equal(0, Count("CutsceneBlackBars(Clone)"));
 
 		// a beam hit as the player shoots it: aggressive mode, Roboto at the boss's height, mouse 1
-		Host.SetButton("RobotoSwitchMode", true);
-		Host.Step();
-		Host.SetButton("RobotoSwitchMode", false);
+		SwitchMode();
 		EnergyManager.playerEnergy = 100;
 		Assert.True(Until(() => Object.FindObjectsOfType<AntiRobotoBlock>().Length == 1, 2));
 		Host.StepSeconds(0.1f);

@@ -69,6 +69,22 @@ public abstract class GameTest : IDisposable
 		Host.Step();
 	}
 
+	// Noki walks right until it reaches x, stops or dies.
+	protected static void WalkTo(float x, float seconds = 15)
+	{
+		Host.SetAxis("Horizontal", 1);
+		Until(() => !Noki || !Noki.enabled || NokiPos.x >= x, seconds);
+		Host.SetAxis("Horizontal", 0);
+	}
+
+	protected static void SwitchMode()
+	{
+		Host.SetButton("RobotoSwitchMode", true);
+		Host.Step();
+		Host.SetButton("RobotoSwitchMode", false);
+		Host.Step();
+	}
+
 	// The mouse moves Roboto's target there in one frame; Roboto flies after it.
 	protected static void MoveRobotoTo(float x, float y)
 	{

@@ -20,12 +20,6 @@ public class Level1Tests : GameTest
 		Host.Step(frames);
 		Host.SetAxis(axis, 0);
 	}
-	static void WalkTo(float x)
-	{
-		Host.SetAxis("Horizontal", 1);
-		for (int i = 0; i < 900 && Noki.enabled && X < x; i++) Host.Step();
-		Host.SetAxis("Horizontal", 0);
-	}
 
 	[Fact]
 	public void NokiRunsTurnsDucksForEachControlTypeAndWalksUpTheStep()
@@ -236,10 +230,7 @@ public class Level1Tests : GameTest
 		Assert.True(Hud.shieldEnabledSprite.enabled && !Hud.shootEnabledSprite.enabled);
 		foreach (bool shoot in new[] { true, false })
 		{
-			Host.SetButton("RobotoSwitchMode", true);
-			Host.Step();
-			Host.SetButton("RobotoSwitchMode", false);
-			Host.Step();
+			SwitchMode();
 			Assert.Equal(shoot ? RobotoActions.Mode.AGGRESIVE : RobotoActions.Mode.PASSIVE, Roboto.mode);
 			Assert.True(Hud.shootEnabledSprite.enabled == shoot && Hud.shootDisabledSprite.enabled != shoot
 				&& Hud.shieldEnabledSprite.enabled != shoot && Hud.shieldDisabledSprite.enabled == shoot);

@@ -8,25 +8,12 @@ using Object = UnityEngine.Object;
 public class Level2Tests : GameTest
 {
 	static T Find<T>(string name = null) where T : Component { return Object.FindObjectsOfType<T>().First(c => name == null || c.name == name); }
-	static void WalkTo(float x, float seconds = 10)
-	{
-		Host.SetAxis("Horizontal", 1);
-		Until(() => !Noki || !Noki.enabled || NokiPos.x >= x, seconds);
-		Host.SetAxis("Horizontal", 0);
-	}
 	// Noki is put just left of a 64 px trigger and walks into it.
 	static void WalkInto(Component trigger)
 	{
 		float x = trigger.transform.position.x;
 		NokiPos = new Vector3(x - 60, 0);
 		WalkTo(x - 40);
-	}
-	static void SwitchMode()
-	{
-		Host.SetButton("RobotoSwitchMode", true);
-		Host.Step();
-		Host.SetButton("RobotoSwitchMode", false);
-		Host.Step();
 	}
 
 	[Fact]

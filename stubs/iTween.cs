@@ -13,7 +13,7 @@ public class iTween : MonoBehaviour
 	float time, elapsed;
 	bool done;
 	EaseType easeType = EaseType.linear;
-	Vector3 from, to, shakeAmount, shakeOffset, goal;
+	Vector3 from, goal, shakeOffset;   // goal: where a move goes, a shake's amount, a fade's alpha
 	SpriteRenderer[] renderers;
 	float[] alphas;
 	float fromAlpha;
@@ -30,9 +30,7 @@ public class iTween : MonoBehaviour
 
 	public static void ShakePosition(GameObject target, Vector3 amount, float time)
 	{
-		iTween tween = Launch(target, Kind.Shake, time, amount);
-		if (tween != null)
-			tween.shakeAmount = amount;
+		Launch(target, Kind.Shake, time, amount);
 	}
 
 	public static void MoveTo(GameObject target, Vector3 position, float time)
@@ -46,7 +44,6 @@ public class iTween : MonoBehaviour
 		if (tween == null)
 			return;
 		tween.from = target.transform.position;
-		tween.to = (Vector3)args["position"];
 		if (args["easetype"] is EaseType)
 			tween.easeType = (EaseType)args["easetype"];
 		tween.completeTarget = args["oncompletetarget"] as GameObject;
@@ -111,12 +108,12 @@ public class iTween : MonoBehaviour
 		if (kind == Kind.Move)
 		{
 			float e = easeType == EaseType.easeInOutQuad ? (t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t)) : t;
-			transform.position = Vector3.Lerp(from, to, e);
+			transform.position = Vector3.Lerp(from, goal, e);
 		}
 		else if (kind == Kind.Shake)
 		{
 			// a random offset shrinking to nothing, on top of any other movement
-			Vector3 a = shakeAmount * (1f - t);
+			Vector3 a = goal * (1f - t);
 			Vector3 offset = new Vector3(Random.Range(-a.x, a.x), Random.Range(-a.y, a.y), Random.Range(-a.z, a.z));
 			transform.position += offset - shakeOffset;
 			shakeOffset = offset;

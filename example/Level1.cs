@@ -13,8 +13,8 @@ public static partial class Scenes
 	static void Level1(GameObject floor)
 	{
 		Solid(floor, -64, 3000, 0);
-		Solid(floor, -64, 0, 720);   // the level's left end
-		Solid(floor, Level1Ledge, Level1LedgeEnd, Level1LedgeTop);
+		Solid(floor, -64, 0, 720, WallBottom);   // the level's left end
+		Solid(floor, Level1Ledge, Level1LedgeEnd, Level1LedgeTop, WallBottom);
 
 		GameObject dust = Sprite("Polvitos", new Vector3(NokiX, 0));
 		dust.AddComponent<Polvitos>().Animatore = dust.AddComponent<Animator>();

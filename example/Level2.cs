@@ -95,8 +95,8 @@ public static partial class Scenes
 	// The floor from -200 to end with walls at both ends, and a KillingZone down in each gap left in it.
 	static void Floor(GameObject floor, float end, params float[] gaps)
 	{
-		Solid(floor, -264, -200, 720);
-		Solid(floor, end, end + 64, 720);
+		Solid(floor, -264, -200, 720, WallBottom);
+		Solid(floor, end, end + 64, 720, WallBottom);
 		float left = -200;
 		for (int i = 0; i < gaps.Length; i += 2) {
 			Solid(floor, left, gaps[i], 0);
@@ -143,7 +143,7 @@ public static partial class Scenes
 		return enemy;
 	}
 
-	// A laser hung at y 300 shooting down to the floor: warns 1 s, emits 1 s, rests 2 s, from the load on.
+	// A laser hung at y 300 shooting down to the floor: warns 1 s, emits 1 s, is off 1 s (a 3 s cycle), from the load on.
 	static void LaserAt(float x)
 	{
 		GameObject go = Sprite("Laser", new Vector3(x, 300));

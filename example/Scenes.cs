@@ -127,6 +127,9 @@ public static partial class Scenes
 
 	// A solid part of the level's floor object: ground, walls and ledges are one object, as the scripts
 	// expect (StepProcessor steps up only where two floor objects meet: the floor and a step on it).
+	// Walls and ledges start at WallBottom, clear of Noki's StepProcessor box (feet -2 to +6) even for a
+	// frame of his jump: it gets one exit per collider, and leaving a wall's would drop the whole floor.
+	const float WallBottom = 20;
 	public static void Solid(GameObject floor, float left, float right, float top, float bottom = -64)
 	{
 		BoxCollider2D box = floor.AddComponent<BoxCollider2D>();
@@ -299,7 +302,7 @@ public static partial class Scenes
 		noki.duckKey = new[] { KeyCode.S, KeyCode.DownArrow };
 		noki.actionKey = new[] { KeyCode.E };
 		noki.jumpForce = new Vector2(0, JumpForce);
-		Box("StepProcessor", new Vector3(0, 8), new Vector2(40, 20), null, go, true)
+		Box("StepProcessor", new Vector3(0, 2), new Vector2(40, 8), null, go, true)
 			.AddComponent<StepProcessor>();
 		return noki;
 	}

@@ -35,6 +35,8 @@ public class Level1Tests : GameTest
 		Axis("Horizontal", -1, 30);
 		Assert.InRange(x - X, 55, 62);
 		Host.SetKey(KeyCode.S, false);
+		Axis("Horizontal", -1, 60);   // to the level's left end first: the step stays walkable after a wall
+		Assert.Equal(16.01f, X, 2);
 
 		Bounds step = Find("Step").GetComponent<BoxCollider2D>().bounds;
 		WalkTo(step.min.x + 20);

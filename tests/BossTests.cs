@@ -16,6 +16,8 @@ public class BossTests : GameTest
 		Assert.Equal(1, Count("CutsceneBlackBars(Clone)"));
 		// breaks down, falls, then rises to Noki's height and stops in front of it: alert
 		Assert.True(Until(() => InState(boss.introContainer.GetComponent<Animator>(), "BossAlert"), 20));
+		Host.Step();
+		Assert.False(scripted.IsInvoking("StartAnim"));   // the alert plays once
 		Assert.InRange(scripted.transform.position.y - Noki.transform.position.y, 0, 2);
 		Assert.True(InState(scripted.scriptedNoki, "NokiAlert") && InState(scripted.scriptedRoboto, "RobotoAlert"));
 		Assert.False(BGM.instance.tracks[0].variants[0].isPlaying);

@@ -45,6 +45,11 @@ public class FlowTests : GameTest
 		Assert.Equal("Level2", Application.loadedLevelName);
 		Assert.Equal(GameManager.GameState.Playing, GameManager.instance.state);
 
+		// a level not on the map comes first: the nodes still stand for the levels shown, in order
+		Scenes.zone.levels = new[] { new Zone.Level { sceneName = "Intro" } }.Concat(Scenes.zone.levels).ToArray();
+		Load("ZoneMap");
+		Assert.Equal(Scenes.MapNode(0), Object.FindObjectOfType<ZoneOverview>().nokiMapPosition.position);
+
 		GameManager.instance.runningInsaneGameMode = true;
 		Load("ZoneMap");
 		Host.StepSeconds(0.6f);

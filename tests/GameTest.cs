@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
 		File.Delete(prefs);
 		Host.PrefsPath = prefs;
 		EnergyManager.playerEnergy = 0;
+		StaticTutorialChanger.allTuts.Clear();
 		// a new run of the program: the boss's intro plays the first time
 		typeof(BossA).GetField("firstTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		Scenes.Register();

@@ -97,21 +97,23 @@ public class Level1Tests : GameTest
 	public void NokiDashesOnDoubleTapForTheDashDistanceOrToTheLedgeWall()
 	{
 		Load("Level1");
-		WalkTo(Scenes.Level1Ledge - 150);
+		WalkTo(Scenes.Level1Ledge - 400);
 		Press(KeyCode.D);
 		Press(KeyCode.D);
 		Assert.Equal(1, Played("NokiDash"));
 		Assert.True(Noki.GetComponent<Animator>().GetBool("Dash"));
 		float x = X;
 		Noki.DashStart();
-		Host.Step(10);
+		Host.Step(5);
+		Assert.True(Noki.dashing && X - x > 100);   // past the dash distance, slowing down
+		Host.Step(15);
 		Assert.False(Noki.dashing);
-		Assert.InRange(X - x, 100, 120);
+		Assert.InRange(X - x, 180, 220);
 		Host.StepSeconds(2);
 		Press(KeyCode.D);
 		Press(KeyCode.D);
 		Noki.DashStart();
-		Host.Step(10);
+		Host.Step(20);
 		Assert.False(Noki.dashing);
 		Assert.Equal(Scenes.Level1Ledge - 16.01f, X, 2);
 		Assert.Equal(0.01f, Y, 2);
@@ -336,6 +338,8 @@ public class Level1Tests : GameTest
 		Assert.False(signs[0].enabled);
 		Assert.True(Until(() => signs[0].GetBool("CadaTanto"), 8));
 		Assert.True(signs[0].enabled);
+		Load("Level1");
+		Assert.True(StaticTutorialChanger.allTuts.All(t => t));   // the old level's signs are gone from the list
 		Assert.Empty(Errors);
 	}
 

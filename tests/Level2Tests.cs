@@ -121,6 +121,11 @@ public class Level2Tests : GameTest
 		Assert.InRange(NokiPos.x, 1240, 1252);
 		EnergyManager.playerEnergy = 50;
 		MoveRobotoTo(block.transform.position.x, block.transform.position.y);
+		block.layer = 0;   // off the InputHandler's layers: no longer hovered
+		Host.Step();
+		Assert.False(InputHandler.i.isHoveringSomething);
+		block.layer = LayerMask.NameToLayer("Blocker");
+		Host.Step();
 		Mouse(0);
 		Host.StepSeconds(1);
 		Assert.True(block);
@@ -186,6 +191,12 @@ public class Level2Tests : GameTest
 		Host.StepSeconds(1);
 		Assert.False(laser.emitEnabled || laser.laserBody.gameObject.activeSelf);
 		Assert.True(Until(() => laser.emitEnabled, 1.1f));
+		// one with a first delay stays off until it is over
+		Laser late = Object.Instantiate(laser);
+		late.firstShootTime = 1;
+		Host.Step();
+		Assert.False(late.emitEnabled || late.laserBody.gameObject.activeSelf);
+		Assert.True(Until(() => late.emitEnabled, 1.1f));
 
 		Load("Level3");
 		MoveRobotoTo(x, Scenes.RobotoY);
@@ -273,6 +284,7 @@ public class Level2Tests : GameTest
 		Load("Level3");
 		BGM bgm = BGM.instance;
 		AudioSource[] variants = bgm.tracks[0].variants;
+		GameManager.instance.MusicOn = 0.5f;   // the player's music volume, half
 		Load("Level2");
 		Press(KeyCode.R);
 		Assert.Same(bgm, BGM.instance);
@@ -286,7 +298,7 @@ public class Level2Tests : GameTest
 		Assert.InRange(variants[1].volume, 0.005f, 0.1f);
 		Host.StepSeconds(trigger.FadeInTime);
 		Assert.False(bgm.tracks[0].fadingIn);
-		Assert.InRange(variants[1].volume, 0.4f, 0.41f);
+		Assert.InRange(variants[1].volume, 0.2f, 0.21f);
 
 		Load("LevelBossA");
 		Assert.False(bgm);

@@ -123,7 +123,7 @@ public class NokiController : MonoBehaviour
 
         RaycastHit2D hit = Physics2D.BoxCast(col.bounds.center, col.bounds.size, 0, Vector3.right * move, 0.1f, groundLayerMask);
         bool canWalk = !hit;
-        RaycastHit2D hit2 = Physics2D.BoxCast(col.bounds.center, col.bounds.size, 0, Vector3.right + Vector3.up * upStepDelta, 0.1f, groundLayerMask);
+        RaycastHit2D hit2 = Physics2D.BoxCast(col.bounds.center, col.bounds.size, 0, Vector3.right * move + Vector3.up * upStepDelta, 0.1f, groundLayerMask);
         bool canIStep = !hit2;
         if (!canWalk && canIStep && StepProcessor.availableToWalk)
         {
@@ -224,7 +224,7 @@ public class NokiController : MonoBehaviour
         lastGrounded = grounded;
         if (dashing && stoppingDashing)
         {
-            float delta = dashDecay * Time.deltaTime;
+            float delta = dashDecay;
             if (delta > 0.89f) delta = 0.89f;
             currentMaxSpeed *= delta;
             if (currentMaxSpeed < maxSpeed)

@@ -121,10 +121,18 @@ public class DragBlock : MonoBehaviour, IToucheable
             if (transform.localPosition.x < LimitLeft)
             {
                 transform.localPosition = new Vector3(LimitLeft, transform.localPosition.y, transform.localPosition.z);
+                if (RobotoActions.Instance)
+                {
+                    RobotoActions.Instance.transform.position -= ToMovePlat;
+                }
             }
             if (transform.localPosition.x > LimitRight)
             {
                 transform.localPosition = new Vector3(LimitRight, transform.localPosition.y, transform.localPosition.z);
+                if (RobotoActions.Instance)
+                {
+                    RobotoActions.Instance.transform.position -= ToMovePlat;
+                }
             }
         }
         ToMovePlat = Vector3.zero;

@@ -132,8 +132,11 @@ public class ZoneOverview : MonoBehaviour {
 	}
 
 	private LevelNode GetNodeFromLevelName(string name) {
+		int j=0;
 		for (int i = 0; i<nodes.Length; i++) {
-			if (zone.levels[i].sceneName == name) {
+			while (j<zone.levels.Length && !zone.levels[j].visibleInMap)
+				j++;
+			if (j<zone.levels.Length && zone.levels[j++].sceneName == name) {
 				return nodes[i];
 			}
 		}

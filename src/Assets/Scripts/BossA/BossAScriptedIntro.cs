@@ -77,7 +77,7 @@ public class BossAScriptedIntro : MonoBehaviour {
 				if (transform.position.y < NokiController.Instance.transform.position.y) {
 					transform.position += Vector3.up * 100 * Time.deltaTime;
 				} else {
-					if (transform.position.x < NokiController.Instance.transform.position.x + 600) {
+					if (allowMovement && transform.position.x < NokiController.Instance.transform.position.x + 600) {
 						allowMovement = false;
 						Invoke("StartAnim", 1);
 					}

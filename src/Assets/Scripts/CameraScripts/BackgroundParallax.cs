@@ -21,6 +21,7 @@ public class BackgroundParallax : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		pixToPos = new Vector3(1,0);
+		lastCamXPos = Camera.main.transform.position.x;
         instance = this;
 	}
 

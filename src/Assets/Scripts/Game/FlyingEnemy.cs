@@ -151,7 +151,7 @@ public class FlyingEnemy : MonoBehaviour
     public void OnTriggerEnter2D(Collider2D other)
     {
         var nokiController = other.GetComponent<NokiController>();
-        if (nokiController)
+        if (nokiController && alive)
         {
             nokiController.OnHitByProjectile(gameObject);
             Explode();

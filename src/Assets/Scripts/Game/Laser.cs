@@ -34,7 +34,7 @@ public class Laser : MonoBehaviour
         anim = GetComponent<Animator>();
         anim.StopPlayback();
         particles.enableEmission = false;
-        TurnOn();
+        TurnOff();
         timeToShoot = firstShootTime;
     }
 

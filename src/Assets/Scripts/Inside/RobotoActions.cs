@@ -303,6 +303,7 @@ public class RobotoActions : MonoBehaviour
 			Destroy(shield,1);
 			
 			isShieldActive = false;
+			tryToFinishShield = false;
         }
 		
 		if (GameManager.instance.input.GetRobotoTrigger01Down() && 

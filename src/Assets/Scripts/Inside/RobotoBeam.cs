@@ -113,7 +113,7 @@ public class RobotoBeam : MonoBehaviour
 					}
 					var flyingEnemy = hitOne.collider.GetComponent<FlyingEnemy>();
 					if (flyingEnemy) {flyingEnemy.Hit();}
-					var roboto = hit.collider.GetComponent<RobotoActions>();
+					var roboto = hitOne.collider.GetComponent<RobotoActions>();
 					if (roboto) {roboto.KillRoboto();}
 				}
 
@@ -153,6 +153,8 @@ public class RobotoBeam : MonoBehaviour
 			}
 			if(speed.y < 0) {
 				startPosition.y -= distance - MaxLength;
+			} else if(speed.y > 0) {
+				startPosition.y += distance - MaxLength;
 			}
 			distance = MaxLength;
 			

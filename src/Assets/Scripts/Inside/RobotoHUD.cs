@@ -34,6 +34,11 @@ public class RobotoHUD : MonoBehaviour {
 	{
 		EnergyManager.OnEnergyChange += OnEnergyPickup;
 	}
+
+	void OnDestroy()
+	{
+		EnergyManager.OnEnergyChange -= OnEnergyPickup;
+	}
 	
 	void OnEnergyPickup(int oldEnergy, int newEnergy)
 	{

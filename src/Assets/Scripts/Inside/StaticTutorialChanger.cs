@@ -21,6 +21,10 @@ public class StaticTutorialChanger : MonoBehaviour
 		Reload();
 
 	}
+
+	void OnDestroy () {
+		allTuts.Remove(this);
+	}
 	
 	public void Reload () {
 		if (GameManager.instance && isSignVisible) {

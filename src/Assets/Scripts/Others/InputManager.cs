@@ -16,6 +16,7 @@ public class InputManager : MonoBehaviour {
 
 	private float lastVal;
 	private float lastVal2;
+	private float lastVal3;
 
 	void Start () {
 		lastInputTime = 0f;
@@ -216,7 +217,9 @@ public class InputManager : MonoBehaviour {
 			case GameManager.ControllerType.TwoControllers:
 			return Input.GetButtonUp("TriggerRoboto02_2_Controller");
 			case GameManager.ControllerType.OneController:
-			return Input.GetAxis("TriggerRoboto02_1_Controller") >= 0;
+			bool released = lastVal3 < 0 && Input.GetAxis("TriggerRoboto02_1_Controller") >= 0;
+			lastVal3 = Input.GetAxis("TriggerRoboto02_1_Controller");
+			return released;
 		}
 		
 		return false;

@@ -64,7 +64,7 @@ public class MenuHandler : MonoBehaviour {
 			AL.enabled=false;
 		}
 
-		if (GameManager.instance.input.GetPauseButtonDown()) {
+		if (GameManager.instance && GameManager.instance.input.GetPauseButtonDown()) {
 			HandleEsqKey();
 		}
 

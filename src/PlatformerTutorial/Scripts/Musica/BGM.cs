@@ -33,6 +33,7 @@ public class BGM : MonoBehaviour {
     public Track[] tracks;
 
     public static bool startMuted = false;
+    private float musicVolume = 0.403f;
 	
 	// Singelton Setup
 	public static BGM instance = null;
@@ -70,7 +71,7 @@ public class BGM : MonoBehaviour {
 			if(track.fadingOut){
 				track.fadingOutTime-=Time.deltaTime;
 				for(int i=0; i<track.variants.Length; ++i){
-					track.variants[i].volume = track.fadingOutTime/BGMTrigger.FadeOutT*0.403f;
+					track.variants[i].volume = track.fadingOutTime/BGMTrigger.FadeOutT*musicVolume;
 				}
 				if(track.fadingOutTime < 0f){
 					track.fadingOut = false;
@@ -79,7 +80,7 @@ public class BGM : MonoBehaviour {
 			if(track.fadingIn){
 				track.fadingInTime-=Time.deltaTime;
 				for(int i=0; i<track.variants.Length; ++i){
-					track.variants[i].volume = (1f-track.fadingInTime/BGMTrigger.FadeInT)*0.403f;
+					track.variants[i].volume = (1f-track.fadingInTime/BGMTrigger.FadeInT)*musicVolume;
 				}
 				if(track.fadingInTime < 0f){
 					track.fadingIn = false;
@@ -122,6 +123,7 @@ public class BGM : MonoBehaviour {
     public void SetMusicVolumen(float level)
     {
         level *= 0.4f;
+        musicVolume = level;
         foreach (BGM.Track track in this.tracks)
             foreach (AudioSource aux in track.variants)
             {

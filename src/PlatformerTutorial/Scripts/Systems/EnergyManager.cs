@@ -16,7 +16,7 @@ public static class EnergyManager {
                 _playerEnergy = 0;
             }
 
-            if (oldEnergy !=  value && OnEnergyChange != null)
+            if (oldEnergy !=  _playerEnergy && OnEnergyChange != null)
             {
                 OnEnergyChange(oldEnergy, _playerEnergy);
             }

@@ -45,7 +45,7 @@ public static class Program
 			try {
 				Run(words);
 			}
-			catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) {
+			catch (Exception e) when (e is FormatException || e is OverflowException || e is ArgumentException || e is IndexOutOfRangeException) {
 				output.WriteLine("? " + e.Message + "\n" + Help);
 				continue;
 			}
@@ -67,10 +67,12 @@ public static class Program
 
 	static void Run(string[] w)
 	{
+		int frames;   // read before any input is set down, so that a bad count leaves none held
 		switch (w[0]) {
 		case "press":
+			frames = Count(w, 2, 1);
 			Hold(Key(w[1]), true);
-			Frames(Count(w, 2, 1));
+			Frames(frames);
 			Hold(Key(w[1]), false);
 			Frames(1);
 			break;
@@ -83,8 +85,9 @@ public static class Program
 			Frames(1);
 			break;
 		case "button":
+			frames = Count(w, 2, 1);
 			Host.SetButton(w[1], true);
-			Frames(Count(w, 2, 1));
+			Frames(frames);
 			Host.SetButton(w[1], false);
 			Frames(1);
 			break;
@@ -94,8 +97,9 @@ public static class Program
 			break;
 		case "mouse":
 			int button = int.Parse(w[1]);
+			frames = Count(w, 2, 1);
 			Host.SetMouseButton(button, true);
-			Frames(Count(w, 2, 1));
+			Frames(frames);
 			Host.SetMouseButton(button, false);
 			Frames(1);
 			break;

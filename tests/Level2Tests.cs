@@ -298,7 +298,7 @@ public class Level2Tests : GameTest
 		Assert.InRange(variants[1].volume, 0.005f, 0.1f);
 		Host.StepSeconds(trigger.FadeInTime);
 		Assert.False(bgm.tracks[0].fadingIn);
-		Assert.InRange(variants[1].volume, 0.2f, 0.21f);
+		Assert.Equal(0.2f, variants[1].volume, 4);   // ends at the player's volume, not past it
 
 		Load("LevelBossA");
 		Assert.False(bgm);

@@ -80,7 +80,7 @@ public class BGM : MonoBehaviour {
 			if(track.fadingIn){
 				track.fadingInTime-=Time.deltaTime;
 				for(int i=0; i<track.variants.Length; ++i){
-					track.variants[i].volume = (1f-track.fadingInTime/BGMTrigger.FadeInT)*musicVolume;
+					track.variants[i].volume = (1f-Mathf.Max(track.fadingInTime, 0f)/BGMTrigger.FadeInT)*musicVolume;
 				}
 				if(track.fadingInTime < 0f){
 					track.fadingIn = false;

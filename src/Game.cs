@@ -25,7 +25,7 @@ public class Game : MonoBehaviour
     void Awake()
     {
         instance = this;
-        GameObject TvEffectsLayer = (GameObject)Instantiate(this.TVUIPrefab);
+        Instantiate(this.TVUIPrefab);
     }
 
     void Start()
@@ -61,14 +61,12 @@ public class Game : MonoBehaviour
         if (!this.noki)
             return;
 
-        Game game = this;
-
         this.noki.OnNokiDied += () =>
         {
-            if (game != null)
+            if (this != null)
             {
                 TvEffectRuntime.instance.TurnOff();
-                game.Invoke(game.HandleOnNokiDied, 1.3f);
+                this.Invoke(this.HandleOnNokiDied, 1.3f);
             }
         };
 

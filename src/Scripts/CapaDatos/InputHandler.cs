@@ -56,7 +56,7 @@ public class InputHandler : MonoBehaviour {
             }
         }
 
-        this.hitInfo = Physics2D.RaycastAll(RobotoActions.Instance.mousePosition - Vector3.forward, Vector3.forward, Mathf.Infinity, (int)this.collitionLayers);
+        this.hitInfo = Physics2D.RaycastAll(RobotoActions.Instance.mousePosition - Vector3.forward, Vector3.forward, Mathf.Infinity, this.collitionLayers);
         foreach (RaycastHit2D aux in this.hitInfo)
         {
             if (aux.collider != null)

@@ -84,7 +84,7 @@ public class NokiController : MonoBehaviour
 
         RaycastHit2D floorHit = Physics2D.Raycast(groundCheck.position, -Vector2.up, 100, groundLayerMask);
 
-        float distanceToFloor = (bool)floorHit.collider ? (groundCheck.position.y - floorHit.point.y) : float.MaxValue;
+        float distanceToFloor = floorHit.collider ? (groundCheck.position.y - floorHit.point.y) : float.MaxValue;
         
         if (distanceToFloor > 20)
         {

@@ -123,7 +123,7 @@ public class Level2Tests : GameTest
 		MoveRobotoTo(block.transform.position.x, block.transform.position.y);
 		block.layer = 0;   // off the InputHandler's layers: no longer hovered
 		Host.Step();
-		Assert.False(InputHandler.i.isHoveringSomething);
+		Assert.False(InputHandler.instance.isHoveringSomething);
 		block.layer = LayerMask.NameToLayer("Blocker");
 		Host.Step();
 		Mouse(0);

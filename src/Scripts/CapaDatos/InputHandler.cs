@@ -23,7 +23,7 @@ public class InputHandler : MonoBehaviour {
     }
 
     void Awake () {
-        InputHandler.i = this;
+        InputHandler.instance = this;
     }
 
     void Start() {
@@ -121,7 +121,7 @@ public class InputHandler : MonoBehaviour {
 
     }
     
-    public static InputHandler i { get; private set; }
+    public static InputHandler instance { get; private set; }
 
     public bool isHoveringSomething
     {

@@ -3,8 +3,6 @@ using UnityEngine;
 public class EndLevel : MonoBehaviour {
     public string[] triggeredBy;
 
-	public EndLevel() {}
-
     private void OnTriggerStay2D(Collider2D other)
     {
         OnTriggerEnter2D(other);

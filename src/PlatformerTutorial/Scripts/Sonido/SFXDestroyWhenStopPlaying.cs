@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class SFXDestroyWhenStopPlaying : MonoBehaviour {
 	
-	public SFXDestroyWhenStopPlaying () {}
-		
 	void Update()
 	{
 		if (!GetComponent<AudioSource>().isPlaying)

@@ -6,8 +6,6 @@ public class SFXManager : MonoBehaviour {
 	Dictionary<string,AudioSource> sfxPrefabs;
     public float soundLevel = 1f;
 
-	public SFXManager () {}
-	
 	public void Init () {
 		this.sfxPrefabs = new Dictionary<string, AudioSource>();
         AudioSource[] children = this.transform.GetComponentsInChildren<AudioSource>(true);

@@ -5,8 +5,6 @@ public class SFXPickRandom : MonoBehaviour {
 	
 	public AudioClip[] sfxPickList;
 	
-	public SFXPickRandom () {}
-	
 	void Awake()
 	{
 		if(sfxPickList != null && sfxPickList.Length > 0){

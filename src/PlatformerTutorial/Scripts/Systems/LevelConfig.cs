@@ -10,8 +10,6 @@ public class LevelConfig : MonoBehaviour {
     public BGMTrigger initTrigger;
     public static LevelConfig Instance { get; private set; }
 
-    public LevelConfig() { }
-
     public void SwitchBGM(BGM prefab)
     {
         Destroy(currentBgm.gameObject);

@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class CinematicIntro : MonoBehaviour {
-    public CinematicIntro() { }
-
     void Start () {
     }
 
